@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[AddComponentMenu("Utilities/DelayedCallback")]
+public class DelayedCallback : MonoBehaviour
+{
+	public void Start()
+	{
+	}
+}
