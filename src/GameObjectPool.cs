@@ -9,6 +9,11 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameObjectPool
 {
+	static GameObjectPool()
+	{
+		SceneManager.sceneUnloaded += GameObjectPool.SceneUnloaded;
+	}
+
 	public static void ClearAll()
 	{
 		foreach (List<GameObject> list in GameObjectPool.gameObjectPool.Values)

@@ -1,0 +1,26 @@
+// Stand-in for the Unity engine's AnimationState: the playing state of one clip in a legacy Animation.
+namespace UnityEngine
+{
+	public sealed class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float time;
+		public float speed = 1f;
+		public bool enabled;
+		public float weight;
+		public int layer;
+		public WrapMode wrapMode;
+
+		public float length
+		{
+			get { return clip != null ? clip.length : 0f; }
+		}
+
+		public float normalizedTime
+		{
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
+	}
+}
