@@ -55,7 +55,7 @@ public class Commands
 				break;
 			case "toggle":
 				Toggle toggle = Find<Toggle>(words[1]);
-				if (toggle != null)
+				if (toggle != null && toggle.IsInteractable())
 				{
 					toggle.isOn = words[2] == "on";
 					Engine.Frame();
@@ -98,12 +98,11 @@ public class Commands
 	public static bool Click(string name)
 	{
 		Button button = Find<Button>(name);
-		if (button == null || !button.interactable || !button.enabled)
+		if (button == null || !button.Press())
 		{
 			Console.WriteLine("No button to press: " + name);
 			return false;
 		}
-		button.onClick.Invoke();
 		Engine.Frame();
 		return true;
 	}

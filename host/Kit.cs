@@ -68,7 +68,10 @@ public static class Kit
 	{
 		GameObject go = Ui(name, parent, active);
 		Toggle t = go.Add<Toggle>();
-		t.onValueChanged.AddListener(onChange);
+		if (onChange != null)
+		{
+			t.onValueChanged.AddListener(onChange);
+		}
 		return t;
 	}
 

@@ -15,8 +15,15 @@ public class Advert : MonoBehaviour
 	// How long Show waits for an ad that is not ready yet before giving up, in real seconds.
 	const float loadTimeout = 5f;
 
-	public static bool showingAdvert;
 	public static bool loading;
+
+	public static bool showingAdvert
+	{
+		get
+		{
+			return Advertisement.isShowing;
+		}
+	}
 
 	/// <summary>
 	/// True when a rewarded video can be shown right now.
@@ -80,11 +87,9 @@ public class Advert : MonoBehaviour
 
 	void ShowNow(Action onFinished, string placement)
 	{
-		showingAdvert = true;
 		ShowOptions options = new ShowOptions();
 		options.resultCallback = (ShowResult result) =>
 		{
-			showingAdvert = false;
 			if (result == ShowResult.Finished && onFinished != null)
 			{
 				onFinished();

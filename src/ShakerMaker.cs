@@ -83,6 +83,17 @@ class ShakerMaker : MonoBehaviour
     }
 
     /// <summary>
+    /// A tap on the piñata (its QuicktimeEvent): draws a character and unlocks it.
+    /// </summary>
+    public void OpenPinata()
+    {
+        int i = Random.Range(0, UIManager.PlayerChars.Count);
+        GameObject o = CharacterSelection.GenerateCharacter(i);
+        CharacterSelection.DisablePlayerScripts(o.transform);
+        UnlockCharacter(i, o);
+    }
+
+    /// <summary>
     /// Returns true when the character was already owned, judged by its saved owned count being
     /// above 1.
     /// </summary>

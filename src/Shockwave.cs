@@ -156,6 +156,7 @@ class Shockwave : MonoBehaviour {
 						tacklePlayer.transform.parent = tackleNode;
 
 						jumpTarget = null;
+						UIManager.SetKiller(gameObject);
 						UIManager.GameOver("Charged");
 						// A huge interval stops any further charge after the game ends.
 						chargeFrequency = 999999;
@@ -187,6 +188,10 @@ class Shockwave : MonoBehaviour {
 			// Once a player is caught, the object is neither destroyed nor turned, so it keeps
 			// carrying them.
 			if( timeRemaining <= 0 && tacklePlayer == null){
+				if( jumpTarget != null && jumpTarget.isPlayer ){
+					UIManager.TriggerCloseCall(jumpTarget.transform.position);
+					Quest.CheckQuest(Quest.QuestEvent.CloseCalls);
+				}
 				if(anim)
 					anim.CrossFade("metarig|PrepareToCharge",0.1f);
 				if( destroyOnCompletion ){

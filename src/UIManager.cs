@@ -517,6 +517,17 @@ public class UIManager : MonoBehaviour
 		UpdateCurrentChar();
 	}
 
+	/// <summary>
+	/// A restart that kept state 2 goes straight into play.
+	/// </summary>
+	void Start()
+	{
+		if (state == 2)
+		{
+			StartGame();
+		}
+	}
+
 	public void ResetPlayerPrefs()
 	{
 		PlayerPrefs.DeleteAll();
@@ -1185,10 +1196,18 @@ public class UIManager : MonoBehaviour
 
 
 	/// <summary>
-	/// type is not used here; every cause goes to the same game-over flow.
+	/// type is not used here; every cause goes to the same game-over flow. The first one of a run
+	/// shows the continue screen, whose Close leads on to the game-over sequence.
 	/// </summary>
 	public static void GameOver(string type)
 	{
+		if (main.allowContinue)
+		{
+			main.allowContinue = false;
+			isGameOver = true;
+			main.continueUI.SetActive(true);
+			return;
+		}
 		ShowGameOver(0f);
 	}
 
@@ -1534,6 +1553,9 @@ public class UIManager : MonoBehaviour
 
 	public void ClearCombo()
 	{
+		currentCombo = 0f;
+		comboInt = 0;
+		comboEffect.SetCount(0);
 	}
 
 	public void ReportBug()
@@ -1566,6 +1588,11 @@ public class UIManager : MonoBehaviour
 		if ((int)currentCombo > comboInt)
 		{
 			comboInt = (int)currentCombo;
+		}
+		int candy = comboEffect.SetCount((int)currentCombo);
+		if (candy > 0)
+		{
+			AddCoin(candy);
 		}
 	}
 

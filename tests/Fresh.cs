@@ -1,6 +1,9 @@
-// A fresh start for each test: its own data and working folder, a clean engine, tests run one at a time.
+// A fresh start for each test: its own data and working folder, a clean engine, the game's static
+// state as at launch, tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +20,43 @@ public static class Fresh
 		Environment.CurrentDirectory = path;
 		Engine.Reset();
 		Engine.ThrowScriptErrors = true;
+		// A new process would start the game's classes afresh; this does the same in this one.
+		string[] engine = { "UnityEngine", "UnityEngine.UI", "UnityEngine.Events", "UnityEngine.EventSystems", "UnityEngine.SceneManagement" };
+		foreach (Type type in typeof(UIManager).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()))
+		{
+			if (type.IsGenericTypeDefinition || type.Assembly == typeof(Engine).Assembly && engine.Contains(type.Namespace))
+			{
+				continue;
+			}
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!f.IsLiteral && !f.IsInitOnly)
+				{
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				}
+			}
+			type.TypeInitializer?.Invoke(null, null);
+		}
 		return path;
+	}
+
+	/// <summary>Launches the game on a fresh folder with the given saved values, and runs it past loading.</summary>
+	public static Commands Launch(params (string key, object value)[] saved)
+	{
+		Folder();
+		foreach ((string key, object value) in saved)
+		{
+			if (value is string s)
+			{
+				PlayerPrefs.SetString(key, s);
+			}
+			else
+			{
+				PlayerPrefs.SetInt(key, (int)value);
+			}
+		}
+		Commands game = Commands.Launch();
+		game.Run("wait 3");
+		return game;
 	}
 }

@@ -22,7 +22,11 @@ namespace UnityEngine.Advertisements
 
 		public static bool isInitialized { get; private set; }
 
-		public static bool isShowing { get; private set; }
+		/// <summary>An ad is on screen until its helper object reports it finished (or is gone).</summary>
+		public static bool isShowing
+		{
+			get { return runner != null && runner.Showing; }
+		}
 
 		public static void Initialize(string gameId, bool testMode = false)
 		{
@@ -56,13 +60,7 @@ namespace UnityEngine.Advertisements
 				runner = go.AddComponent<AdvertisementRunner>();
 			}
 			Debug.Log("Advertisement showing " + placementId);
-			isShowing = true;
 			runner.Begin(placementId, showOptions, Time.frameCount);
-		}
-
-		internal static void Finish()
-		{
-			isShowing = false;
 		}
 	}
 
@@ -74,6 +72,11 @@ namespace UnityEngine.Advertisements
 		string placementId;
 		ShowOptions options;
 		int shownFrame = -1;
+
+		internal bool Showing
+		{
+			get { return shownFrame >= 0; }
+		}
 
 		internal void Begin(string placement, ShowOptions showOptions, int frame)
 		{
@@ -91,7 +94,6 @@ namespace UnityEngine.Advertisements
 			shownFrame = -1;
 			ShowOptions finished = options;
 			options = null;
-			Advertisement.Finish();
 			Debug.Log("Advertisement " + placementId + " finished");
 			if (finished != null && finished.resultCallback != null)
 			{
