@@ -107,14 +107,14 @@ public static partial class MainScene
 			blank = WorldSegment("Blank");
 
 			tutStart = WorldSegment("TutorialStart");
-			WorldSpawner("KidSpawner", tutStart.transform, new Vector3(-2, 0, 0), kidTutorial).spawnOnStartOnly = true;
+			WorldTutorialKid(tutStart.transform, new Vector3(-2, 0, 0), kidTutorial);
 
 			tutKids = WorldSegment("TutorialKids");
-			WorldSpawner("KidSpawnerA", tutKids.transform, new Vector3(-5, 0, 0), kidTutorial).spawnOnStartOnly = true;
-			WorldSpawner("KidSpawnerB", tutKids.transform, new Vector3(5, 0, 0), kidTutorial).spawnOnStartOnly = true;
+			WorldTutorialKid(tutKids.transform, new Vector3(-5, 0, 0), kidTutorial);
+			WorldTutorialKid(tutKids.transform, new Vector3(5, 0, 0), kidTutorial);
 
 			tutEnd = WorldSegment("TutorialEnd");
-			WorldSpawner("KidSpawner", tutEnd.transform, new Vector3(-6, 0, 0), kidTutorial).spawnOnStartOnly = true;
+			WorldTutorialKid(tutEnd.transform, new Vector3(-6, 0, 0), kidTutorial);
 			WorldBalloon(tutEnd.transform, new Vector3(0, 1.8f, 0), popEffect);
 			for (int i = 0; i < 4; i++)
 			{
@@ -169,8 +169,8 @@ public static partial class MainScene
 			WorldBalloon(segDrink.transform, new Vector3(6, 1.8f, 0), popEffect);
 
 			segCharger = WorldSegment("Charger");
-			WorldCharger(segCharger.transform, new Vector3(4, 0, 0));
-			WorldCandy(segCharger.transform, new Vector3(-6, 0.5f, 0), ui);
+			WorldCharger(segCharger.transform, new Vector3(-8, 0, 0));
+			WorldCandy(segCharger.transform, new Vector3(4, 0.5f, 0), ui);
 
 			rewardRow = WorldSegment("RewardCandyRow");
 			for (int i = 0; i < 12; i++)
@@ -195,7 +195,7 @@ public static partial class MainScene
 		level.tiers = new List<LevelGenerator.LevelTier>
 		{
 			new LevelGenerator.LevelTier { countMin = 2, countMax = 4, segments = Segments(segBalloons, segCandy, segKids) },
-			new LevelGenerator.LevelTier { countMin = 3, countMax = 5, segments = Segments(segKids, segPlayground, segBalloons, segDrink, segCharger) },
+			new LevelGenerator.LevelTier { countMin = 3, countMax = 5, segments = Segments(segKids, segPlayground, segBalloons, segDrink) },
 			new LevelGenerator.LevelTier { segments = Segments(segBalloons, segCandy, segKids, segPlayground, segPool, segDrink, segCharger) }
 		};
 
@@ -312,6 +312,14 @@ public static partial class MainScene
 		return s;
 	}
 
+	/// <summary>A tutorial kid, waiting at its place in the segment.</summary>
+	static void WorldTutorialKid(Transform segment, Vector3 position, GameObject kid)
+	{
+		Spawner s = WorldSpawner("KidSpawner", segment, position, kid);
+		s.spawnOnStartOnly = true;
+		s.maxEntities = 1;
+	}
+
 	/// <summary>A kid: pivot, body, a head that looks at the hero, a shadow on the floor.</summary>
 	static GameObject WorldKid(string name, bool destroyOnBounce, float lifetime)
 	{
@@ -355,9 +363,9 @@ public static partial class MainScene
 		Shockwave creature = charger.Add<Shockwave>();
 		creature.velocity = new Vector3(12, 0, 0);
 		creature.duration = 2f;
-		creature.chargeFrequency = 4f;
-		creature.jumpRadius = 3f;
-		creature.bounceDistance = 1.2f;
+		creature.chargeFrequency = 5f;
+		creature.jumpRadius = 4.5f;
+		creature.bounceDistance = 1.5f;
 		creature.destroyOnCompletion = false;
 		creature.bounceAIs = false;
 		creature.anim = anim;

@@ -980,15 +980,15 @@ public class UIManager : MonoBehaviour
 				}
 			}
 			gameOverTime += Time.unscaledDeltaTime;
+			// The active state of gameOverUI acts as a once-only guard, so the score is
+			// finalised and the stats sent once per death, also when the sequence starts late.
+			if (main.gameOverUI && !main.gameOverUI.activeSelf)
+			{
+				FinalizeScore();
+				DisplayGameOverUI();
+			}
 			if (gameOverTime < 1.25f)
 			{
-				// The active state of gameOverUI acts as a once-only guard, so the score is
-				// finalised and the stats sent once per death.
-				if (main.gameOverUI && !main.gameOverUI.activeSelf)
-				{
-					FinalizeScore();
-					DisplayGameOverUI();
-				}
 				if (gameOverTime < 0.5f)
 				{
 					Time.timeScale = 0.005f;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Animator: states the host adds, each with a length and events; the
 // current state plays for its length (times speed, scaled or unscaled time by updateMode) and holds there.
-// Bool parameters are kept but drive no transitions. A MonoBehaviour here (a Behaviour in the engine)
+// Bool parameters show the objects the host binds to them (ShowWhile). A MonoBehaviour here (a Behaviour in the engine)
 // so that it hears OnEnable (back to the default state) and OnDisable (parameters reset).
 using System.Collections.Generic;
 
@@ -79,12 +79,27 @@ namespace UnityEngine
 			}
 		}
 
+		List<KeyValuePair<string, GameObject>> shownWhile = new List<KeyValuePair<string, GameObject>>();
+
+		// The host's stand-in for the controller's transitions on a bool: target shows while it is true.
+		public void ShowWhile(string parameter, GameObject target)
+		{
+			shownWhile.Add(new KeyValuePair<string, GameObject>(parameter, target));
+		}
+
 		public void SetBool(string name, bool value)
 		{
 			trueBools.Remove(name);
 			if (value)
 			{
 				trueBools.Add(name);
+			}
+			foreach (KeyValuePair<string, GameObject> shown in shownWhile)
+			{
+				if (shown.Key == name && shown.Value != null)
+				{
+					shown.Value.SetActive(value);
+				}
 			}
 		}
 
