@@ -38,6 +38,7 @@ public static partial class MainScene
 		ui.gifRecorder = recorder.Add<Record>();
 		ui.gifRecorder.rec = recorder.Add<Moments.Recorder>();
 		ui.closeCallStrings = new[] { "Close call!", "Phew!", "Whoa!" };
+		ui.maxEnergy = 3;
 		Text log = Kit.Label("Log", canvas);
 		log.gameObject.Add<Logger>().text = log;
 		Kit.Label("FPS", canvas).gameObject.Add<FPSCounter>();

@@ -132,7 +132,7 @@ class Shockwave : MonoBehaviour {
 					// lastPos is only updated inside the player loop, so with no eligible player
 					// the swept span covers every frame since the last update.
 					lastPos = transform.position;
-				}else{
+				}else if( !p.dead ){
 					// A lunge starts only for a player within jumpRadius, in front of the motion
 					// (negative dot) and within 65 degrees of the heading.
 					if(Vector3.Distance(transform.position, p.transform.position)  < jumpRadius
