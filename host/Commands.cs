@@ -94,10 +94,10 @@ public class Commands
 		Engine.Frame();
 	}
 
-	/// <summary>Presses the active button of that name, as a finger on the screen would.</summary>
+	/// <summary>Presses the active button of that name (or label), as a finger on the screen would.</summary>
 	public static bool Click(string name)
 	{
-		Button button = Find<Button>(name);
+		Button button = Array.Find(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.GetComponentInChildren<Text>()?.text == name) ?? Find<Button>(name);
 		if (button == null || !button.Press())
 		{
 			Console.WriteLine("No button to press: " + name);

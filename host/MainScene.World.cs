@@ -79,6 +79,13 @@ public static partial class MainScene
 			// A ground wave rolls across the castle and bounces everyone on the floor in its way.
 			groundWave = Kit.Obj("GroundWave");
 			Kit.Obj("Ripple", groundWave.transform).Add<MeshRenderer>();
+			// A splash mark stays where the wave rose, fades and goes when its animation ends.
+			GameObject splash = Kit.Obj("Splash", groundWave.transform);
+			splash.Add<DetachTransform>();
+			splash.Add<Projector>().farClipPlane = 3f;
+			splash.Add<Fader>().fadeSpeed = 2f;
+			Kit.Clips(splash, "Splash1:1.5", "Splash2:1.5").playAutomatically = false;
+			splash.Add<LayerAnimation>().animationNames = new[] { "Splash1", "Splash2" };
 			Shockwave wave = groundWave.Add<Shockwave>();
 			wave.type = 1;
 			wave.velocity = new Vector3(-10, 0, 0);
@@ -276,6 +283,7 @@ public static partial class MainScene
 			AudioClip.Create("uiResume", 4410, 1, 44100, false)
 		};
 		gm.music = Kit.Obj("Music", manager.transform).Add<AudioSource>();
+		gm.music.gameObject.Add<AudioConfig>();
 		gm.music.clip = AudioClip.Create("Music", 44100 * 90, 2, 44100, true);
 		gm.music.loop = true;
 		gm.music.Play();
@@ -300,6 +308,10 @@ public static partial class MainScene
 		box.center = new Vector3(0, 5, 0);
 		box.size = new Vector3(20, 10, 4);
 		Kit.Obj("Floor", segment.transform).Add<MeshRenderer>();
+		// The segment's name, for the level designer only.
+		GameObject label = Kit.Obj("Label", segment.transform);
+		label.Add<TextMesh>().text = name;
+		label.Add<EditorOnly>();
 		return segment;
 	}
 

@@ -63,8 +63,8 @@ public static partial class MainScene
 		BuildGenderSelect(ui, canvas);
 		BuildHud(ui, canvas);
 
-		ui.dialogWindow = Kit.Ui("Dialog", canvas, false);
-		Kit.Label("Message", ui.dialogWindow.transform);
+		// The message is on the window itself: the code finds it while the window is still hidden.
+		ui.dialogWindow = Kit.Label("Dialog", canvas, "", false).gameObject;
 		Kit.Button("OK", ui.dialogWindow.transform, ui.HideDialogWindow);
 	}
 
@@ -81,14 +81,15 @@ public static partial class MainScene
 		Kit.Button("Rate", t, ui.RateGame);
 		Kit.Button("ReportBug", t, ui.ReportBug);
 		Kit.Button("RestorePurchases", t, ui.RestorePurchases);
-		Kit.Button("Close", t, () => ui.settingsUI.SetActive(false));
+		Kit.Button("CloseSettings", t, () => ui.settingsUI.SetActive(false));
 
 		GameObject feedback = Kit.Ui("Feedback", t);
 		feedback.Add<InputField>();
 		SaveInputToFile save = feedback.Add<SaveInputToFile>();
 		save.thanksText = Kit.Label("Thanks", t, "Thank you!", false).gameObject;
 		Kit.States(save.thanksText, "TextFade:1");
-		Kit.Button("Send", t, save.SaveToFile);
+		// After a note is sent the field comes back a little later for another one.
+		Kit.Button("Send", t, save.SaveToFile).onClick.AddPersistentListener(feedback.Add<DelayedActivate>(), "StartActivation", 3f);
 
 		GameObject store = Kit.Ui("Store", canvas, false);
 		StoreScreen storeScreen = store.Add<StoreScreen>();
@@ -97,7 +98,7 @@ public static partial class MainScene
 		storeScreen.priceText.Add<PurchasePrice>().productID = "com.daldenia.bouncehouse.removeads";
 		storeScreen.tick = Kit.Ui("Tick", store.transform, false);
 		Kit.Button("Restore", store.transform, ui.RestorePurchases);
-		Kit.Button("Close", store.transform, () => store.SetActive(false));
+		Kit.Button("CloseStore", store.transform, () => store.SetActive(false));
 		Kit.Button("Store", t, () => store.SetActive(true));
 
 		GameObject languages = Kit.Ui("Languages", canvas, false);

@@ -32,8 +32,9 @@ public class UIManager : MonoBehaviour
 	public static bool isGameOver;
 
 	/// <summary>
-	/// While true, AddCoin leaves numCoins and the header text alone but still counts sessionCoins.
-	/// StartGame sets it, so candy picked up during a round only shows as session candy.
+	/// While true, AddCoin leaves numCoins and the header text alone for candy gained but still
+	/// counts sessionCoins; spending (a continue) still takes from numCoins. StartGame sets it, so
+	/// candy picked up during a round only shows as session candy.
 	/// </summary>
 	public static bool candyCountLocked;
 
@@ -1522,12 +1523,12 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// amt may be negative to spend candy. Negative amounts lower numCoins but never sessionCoins.
-	/// numCoins is saved on every call, locked or not.
+	/// amt may be negative to spend candy. Negative amounts lower numCoins but never sessionCoins,
+	/// also while the count is locked. numCoins is saved on every call, locked or not.
 	/// </summary>
 	public static void AddCoin(int amt = 1, bool bulge = true)
 	{
-		if (!candyCountLocked)
+		if (!candyCountLocked || amt < 0)
 		{
 			main.numCoins += amt;
 			main.coinText.text = main.numCoins.ToString();

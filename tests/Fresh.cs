@@ -35,7 +35,16 @@ public static class Fresh
 					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				}
 			}
-			type.TypeInitializer?.Invoke(null, null);
+			if (type.TypeInitializer != null)
+			{
+				// Invoking a type initializer through reflection does nothing on this runtime; a call
+				// from a dynamic method runs it again.
+				System.Reflection.Emit.DynamicMethod rerun = new System.Reflection.Emit.DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+				System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				((Action)rerun.CreateDelegate(typeof(Action)))();
+			}
 		}
 		return path;
 	}

@@ -196,13 +196,15 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> found = new List<T>();
-			Collect(this, includeInactive, found);
+			Collect(this, includeInactive, found, true);
 			return found.ToArray();
 		}
 
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+		// Like the engine, the object it is called on is searched even when inactive; its
+		// children only when active (or includeInactive).
+		static void Collect<T>(GameObject go, bool includeInactive, List<T> found, bool self = false)
 		{
-			if (!includeInactive && !go.activeInHierarchy)
+			if (!includeInactive && !self && !go.activeInHierarchy)
 			{
 				return;
 			}
