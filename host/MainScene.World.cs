@@ -83,7 +83,7 @@ public static partial class MainScene
 			GameObject splash = Kit.Obj("Splash", groundWave.transform);
 			splash.Add<DetachTransform>();
 			splash.Add<Projector>().farClipPlane = 3f;
-			splash.Add<Fader>().fadeSpeed = 2f;
+			splash.Add<Fader>().fadeSpeed = 2.5f;
 			Kit.Clips(splash, "Splash1:1.5", "Splash2:1.5").playAutomatically = false;
 			splash.Add<LayerAnimation>().animationNames = new[] { "Splash1", "Splash2" };
 			Shockwave wave = groundWave.Add<Shockwave>();

@@ -243,15 +243,12 @@ public class UIManager : MonoBehaviour
 
 
 	/// <summary>
-	/// Called at the start of each wave. The checkpoint marker is hidden unless num is a multiple
-	/// of 3, so only every third round keeps it showing.
+	/// Called at the start of each wave. The checkpoint marker shows only when num is a multiple
+	/// of 3, so every third round is a checkpoint.
 	/// </summary>
 	public static void SetRoundNumber(int num)
 	{
-		if (num % 3 != 0)
-		{
-			main.checkpointUI.gameObject.SetActive(false);
-		}
+		main.checkpointUI.gameObject.SetActive(num % 3 == 0);
 
 		main.fireworks.gameObject.SetActive(true);
 		main.fireworks.Clear();
@@ -1501,6 +1498,9 @@ public class UIManager : MonoBehaviour
 	{
 		SendGameOverClosedStats();
 		main.gameOverUI.SetActive(false);
+		// Ends the game-over sequence, which would otherwise show the screen (and count the run)
+		// again before the restart.
+		main.gameOverTime = -1f;
 		// Called by name after a delay, so renaming the parameterless Restart breaks this without
 		// a compile error.
 		main.Invoke("Restart",0.5f);

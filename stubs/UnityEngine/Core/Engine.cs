@@ -74,6 +74,7 @@ namespace UnityEngine
 			endOfFrame.Clear();
 			Time.Reset();
 			Input.Reset();
+			EventSystems.EventSystem.PointerOverUI = false;
 			SceneManagement.SceneManager.Reset();
 		}
 
