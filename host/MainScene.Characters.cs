@@ -308,7 +308,8 @@ public static partial class MainScene
 		screen.questText = Kit.Label("QuestResultText", quest);
 		screen.questRewardText = Kit.Label("QuestReward", quest);
 		screen.questProgress = ProgressUpdater("QuestResultBar", quest, "{0}/{1}");
-		screen.questCandyReward = Reward("QuestCandy", quest, Vector2.zero);
+		// The quest reward falls as pieces worth 10 candy each (GameOverScreen sets reward / 10 of them).
+		screen.questCandyReward = Reward("QuestCandy", quest, Vector2.zero, 10);
 		animator.ShowWhile("doubleCandy", screen.doubleCandySubUI);
 		animator.ShowWhile("questComplete", screen.questProgressSubUI);
 		animator.ShowWhile("questComplete", screen.questCandyReward.gameObject);
@@ -348,14 +349,15 @@ public static partial class MainScene
 		return new[] { first, second };
 	}
 
-	static CandyReward Reward(string name, Transform parent, Vector2 range)
+	static CandyReward Reward(string name, Transform parent, Vector2 range, int worth = 1)
 	{
 		GameObject o = Kit.Ui(name, parent, false);
 		CandyReward reward = o.Add<CandyReward>();
 		reward.candyRange = range;
+		reward.candyMultiplier = worth;
 		reward.text = Kit.AdvLabel(name + "Amount", o.transform);
 		ParticleSystem ps = Kit.Particles(name + "PFX", o.transform, 1f);
-		ps.gameObject.Add<AddCoins>();
+		ps.gameObject.Add<AddCoins>().amt = worth;
 		reward.pfx = new List<ParticleSystem> { ps };
 		return reward;
 	}

@@ -222,6 +222,8 @@ public static partial class MainScene
 		Spawner front = WorldSpawner("KidSpawnerFront", kidManager.transform, new Vector3(8, 0, 0), kid);
 		front.posVariation = new Vector3(1, 0, 0.5f);
 		front.additionalPrefabs.Add(new Spawner.SpawnGroup { prefabs = new List<GameObject> { kidBig }, unlockTime = 20f, maxEntities = 3, doubleUpChance = 0.25f });
+		// From round 2 a kid now and then comes with a balloon.
+		front.attachments.Add(floatingBalloon);
 		Spawner walkOn = WorldSpawner("KidSpawnerWalkOn", kidManager.transform, new Vector3(6, 0, 4), kid);
 		walkOn.maxEntities = 1;
 		walkOn.walkOn = true;

@@ -194,7 +194,10 @@ public static partial class MainScene
 		ui.energyDrinkActivationObjects = new System.Collections.Generic.List<GameObject> { energy };
 		using (Engine.MakingPrefabs())
 		{
-			ui.energyDrinkEffect = Kit.Particles("EnergyDrinkEffect", null, 0.5f).gameObject;
+			ParticleSystem drinkEffect = Kit.Particles("EnergyDrinkEffect", null, 0.5f);
+			ParticleSystem.MainModule drinkMain = drinkEffect.main;
+			drinkMain.playOnAwake = true;
+			ui.energyDrinkEffect = drinkEffect.gameObject;
 		}
 
 		ui.questUI = Kit.Ui("Quest", hud).Add<Quest>();

@@ -514,7 +514,9 @@ public class CharacterSelection : MonoBehaviour
                 UIManager.HideCharSelect();
             }
             
-            if(saveChar)
+            // Saved only when the screen closed above: Escape with a locked character centred
+            // (Done hidden) keeps the screen open and saves nothing.
+            if(saveChar && hiding)
             {
                 // The character is saved by name, not by index, so the saved choice still holds if
                 // the list order changes. Select() maps the name back to an index.
