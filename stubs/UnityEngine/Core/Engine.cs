@@ -75,6 +75,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			EventSystems.EventSystem.PointerOverUI = false;
+			Debug.Lines.Clear();
 			SceneManagement.SceneManager.Reset();
 		}
 
