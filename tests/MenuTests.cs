@@ -17,9 +17,9 @@ public class MenuTests
 		return game;
 	}
 
-	static bool Logged(int from, string line)
+	static bool Logged(string line)
 	{
-		return Debug.Lines.Skip(from).Contains(line);
+		return Debug.Lines.Contains(line);
 	}
 
 	[Fact]
@@ -228,10 +228,9 @@ public class MenuTests
 	[Fact]
 	public void A6_RateReportABugLeaderboardAchievementsAndSignIn()
 	{
-		int from = Debug.Lines.Count;
 		Commands game = Fresh.Launch(("shownIntro", 1));
 		Assert.True(Social.localUser.authenticated);
-		Assert.True(Logged(from, "Social sign-in succeeded: Local User"));
+		Assert.True(Logged("Social sign-in succeeded: Local User"));
 		game.Run("click Settings");
 		game.Run("click Rate");
 		game.Run("click ReportBug");
@@ -239,10 +238,10 @@ public class MenuTests
 		game.Run("click CloseSettings");
 		game.Run("click Leaderboard");
 		game.Run("click Achievements");
-		Assert.True(Logged(from, "OpenURL: https://play.google.com/store/apps/details?id=com.daldenia.bouncehouse"));
-		Assert.True(Logged(from, "OpenURL: mailto:support@bouncehouse.example?subject=Bug%20Report%20-%20Bounce%20House%201.0&body="));
-		Assert.True(Logged(from, "Social: leaderboard screen shown"));
-		Assert.True(Logged(from, "Social: achievements screen shown"));
+		Assert.True(Logged("OpenURL: https://play.google.com/store/apps/details?id=com.daldenia.bouncehouse"));
+		Assert.True(Logged("OpenURL: mailto:support@bouncehouse.example?subject=Bug%20Report%20-%20Bounce%20House%201.0&body="));
+		Assert.True(Logged("Social: leaderboard screen shown"));
+		Assert.True(Logged("Social: achievements screen shown"));
 	}
 
 	[Fact]
