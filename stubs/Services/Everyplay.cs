@@ -1,13 +1,11 @@
 // Stand-in for the Everyplay video-recording plug-in: recording is supported, and the thumbnail
-// texture and size the game hands over are kept. Also its [DoNotObfuscateNGUI] marker attribute.
+// texture and height the game hands over are kept. Also its [DoNotObfuscateNGUI] marker attribute.
 using System;
 using UnityEngine;
 
 public static class Everyplay
 {
 	public static Texture2D ThumbnailTargetTexture { get; private set; }
-
-	public static int ThumbnailTargetTextureWidth { get; private set; }
 
 	public static int ThumbnailTargetTextureHeight { get; private set; }
 
@@ -23,7 +21,6 @@ public static class Everyplay
 
 	public static void SetThumbnailTargetTextureWidth(int width)
 	{
-		ThumbnailTargetTextureWidth = width;
 	}
 
 	public static void SetThumbnailTargetTextureHeight(int height)

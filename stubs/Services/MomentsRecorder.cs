@@ -66,8 +66,6 @@ namespace Moments
 			get { return 1f / m_FramePerSecond; }
 		}
 
-		public string SaveFolder { get; set; }
-
 		public void Record()
 		{
 			if (state == RecorderState.PreProcessing)
@@ -100,8 +98,7 @@ namespace Moments
 				Debug.LogWarning("Moments: attempting to save during the pre-processing step.");
 				return;
 			}
-			string folder = string.IsNullOrEmpty(SaveFolder) ? Application.persistentDataPath : SaveFolder;
-			savePath = Path.Combine(folder, filename + ".gif");
+			savePath = Path.Combine(Application.persistentDataPath, filename + ".gif");
 			workerId = ++nextWorkerId;
 			frameCount = Math.Max(1, Frames.Count);
 			state = RecorderState.PreProcessing;

@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IUserProfile
 	{
 		string userName { get; }
-
-		string id { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
@@ -39,11 +37,6 @@ namespace UnityEngine.SocialPlatforms
 		public string userName
 		{
 			get { return "Local User"; }
-		}
-
-		public string id
-		{
-			get { return "0"; }
 		}
 
 		public bool authenticated { get; private set; }

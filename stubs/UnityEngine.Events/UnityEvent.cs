@@ -37,21 +37,6 @@ namespace UnityEngine.Events
 			Calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return Calls.Count;
-		}
-
-		public Object GetPersistentTarget(int index)
-		{
-			return Calls[index].target;
-		}
-
-		public string GetPersistentMethodName(int index)
-		{
-			return Calls[index].methodName;
-		}
-
 		List<PersistentCall> Calls
 		{
 			get { return persistentCalls ?? (persistentCalls = new List<PersistentCall>()); }
@@ -114,16 +99,6 @@ namespace UnityEngine.Events
 			(calls ?? (calls = new List<UnityAction>())).Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls?.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls?.Clear();
-		}
-
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -145,16 +120,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			(calls ?? (calls = new List<UnityAction<T0>>())).Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls?.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls?.Clear();
 		}
 
 		public void Invoke(T0 arg0)

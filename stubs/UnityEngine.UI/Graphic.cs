@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
 	public class MaskableGraphic : Graphic
@@ -16,7 +15,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 	}
 

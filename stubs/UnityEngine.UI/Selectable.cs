@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI controls (Selectable, Button, Toggle, InputField, SpriteState): no pointer
-// handling; the host presses a Button or Toggle with Press(), which acts only when the control could be clicked.
+// handling; the host presses a Button with Press(), which acts only when the button could be clicked.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	{
 		public Sprite highlightedSprite;
 		public Sprite pressedSprite;
-		public Sprite disabledSprite;
 	}
 
 	public class Selectable : UIBehaviour
@@ -83,17 +82,6 @@ namespace UnityEngine.UI
 					onValueChanged.Invoke(value);
 				}
 			}
-		}
-
-		// A click by the host: flips isOn when the toggle is active, enabled and interactable.
-		public bool Press()
-		{
-			if (!IsActive() || !IsInteractable())
-			{
-				return false;
-			}
-			isOn = !isOn;
-			return true;
 		}
 	}
 

@@ -73,11 +73,6 @@ namespace UnityEngine
 			return defaultClip != null && Play(defaultClip.name);
 		}
 
-		public bool Play(PlayMode mode)
-		{
-			return defaultClip != null && Play(defaultClip.name, mode);
-		}
-
 		// A clip that is already playing goes on; a stopped one starts from its current time.
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
 		{
@@ -96,7 +91,6 @@ namespace UnityEngine
 				}
 			}
 			s.enabled = true;
-			s.weight = 1f;
 			return true;
 		}
 
@@ -127,26 +121,6 @@ namespace UnityEngine
 		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
 		{
 			return PlayQueued(animation, queue, mode);
-		}
-
-		public void Stop()
-		{
-			queue.Clear();
-			foreach (AnimationState s in states)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
 		}
 
 		void OnEnable()

@@ -13,10 +13,6 @@ namespace UnityEngine
 		public int intParameter;
 		public Object objectReferenceParameter;
 
-		public AnimationEvent()
-		{
-		}
-
 		// Fires the events whose time lies in [from, to), or [from, to] when includeEnd, on go's scripts
 		// through SendMessage, with the parameter the receiving method takes (as the engine does).
 		internal static void Fire(GameObject go, AnimationEvent[] events, float from, float to, bool includeEnd)

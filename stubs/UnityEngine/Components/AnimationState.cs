@@ -8,19 +8,12 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1f;
 		public bool enabled;
-		public float weight;
 		public int layer;
 		public WrapMode wrapMode;
 
 		public float length
 		{
 			get { return clip != null ? clip.length : 0f; }
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
 		}
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool mute;
 		public bool loop;
 		public bool isPlaying { get; private set; }
@@ -31,11 +30,6 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = clip != null;
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)

@@ -54,13 +54,8 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Light : Behaviour
-	{
-	}
-
 	public sealed class Projector : Behaviour
 	{
-		public float nearClipPlane = 0.1f;
 		public float farClipPlane = 100f;
 	}
 }

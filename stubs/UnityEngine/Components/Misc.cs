@@ -3,27 +3,19 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		UpperLeft = 0,
+		MiddleLeft = 3,
+		MiddleRight = 5
 	}
 
 	public sealed class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public enum NPOTSupport
 	{
 		None = 0,
-		Restricted = 1,
 		Full = 2
 	}
 
@@ -32,16 +24,6 @@ namespace UnityEngine
 		public static NPOTSupport npotSupport
 		{
 			get { return NPOTSupport.Full; }
-		}
-
-		public static string deviceModel
-		{
-			get { return "Stand-in Device"; }
-		}
-
-		public static string operatingSystem
-		{
-			get { return "Android OS (stand-in)"; }
 		}
 	}
 }

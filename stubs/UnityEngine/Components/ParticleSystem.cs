@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's ParticleSystem: Emit(n) adds n particles that each live startLifetime
-// seconds; particleCount drops as they end (in EngineUpdate, after every LateUpdate). Play/Stop/Pause/
+// seconds; particleCount drops as they end (in EngineUpdate, after every LateUpdate). Play and
 // Clear keep the engine's states; emission by rate is not modelled (only Emit makes particles).
 // A MonoBehaviour here (a Component in the engine) so that it hears OnEnable and plays on awake.
 using System.Collections.Generic;
@@ -12,12 +12,10 @@ namespace UnityEngine
 		float duration = 5f;
 		bool looping = true;
 		bool playOnAwake = true;
-		bool unscaled;
 		bool emissionEnabled = true;
 		List<float> particles = new List<float>();
 		bool active;
 		bool emitting;
-		bool paused;
 
 		public float time;
 
@@ -59,12 +57,6 @@ namespace UnityEngine
 				get { return system.playOnAwake; }
 				set { system.playOnAwake = value; }
 			}
-
-			public bool useUnscaledTime
-			{
-				get { return system.unscaled; }
-				set { system.unscaled = value; }
-			}
 		}
 
 		public EmissionModule emission
@@ -77,12 +69,6 @@ namespace UnityEngine
 			get { return new MainModule { system = this }; }
 		}
 
-		public float startLifetime
-		{
-			get { return lifetime; }
-			set { lifetime = value; }
-		}
-
 		public int particleCount
 		{
 			get { return particles.Count; }
@@ -90,22 +76,17 @@ namespace UnityEngine
 
 		public bool isPlaying
 		{
-			get { return active && !paused; }
+			get { return active; }
 		}
 
 		public bool isEmitting
 		{
-			get { return emitting && emissionEnabled && !paused; }
+			get { return emitting && emissionEnabled; }
 		}
 
 		public bool isStopped
 		{
-			get { return !active && !paused; }
-		}
-
-		public bool isPaused
-		{
-			get { return paused; }
+			get { return !active; }
 		}
 
 		public void Emit(int count)
@@ -145,28 +126,6 @@ namespace UnityEngine
 				}
 				ps.active = true;
 				ps.emitting = true;
-				ps.paused = false;
-			}
-		}
-
-		public void Stop(bool withChildren = true)
-		{
-			foreach (ParticleSystem ps in Family(withChildren))
-			{
-				ps.emitting = false;
-				ps.paused = false;
-				if (ps.particles.Count == 0)
-				{
-					ps.active = false;
-				}
-			}
-		}
-
-		public void Pause(bool withChildren = true)
-		{
-			foreach (ParticleSystem ps in Family(withChildren))
-			{
-				ps.paused = true;
 			}
 		}
 
@@ -199,11 +158,7 @@ namespace UnityEngine
 
 		internal override void EngineUpdate()
 		{
-			if (paused)
-			{
-				return;
-			}
-			float dt = unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
+			float dt = Time.deltaTime;
 			for (int i = particles.Count - 1; i >= 0; i--)
 			{
 				particles[i] -= dt;

@@ -4,8 +4,6 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled = true;
-
 		public virtual Bounds bounds
 		{
 			get { return new Bounds(transform.position, Vector3.zero); }
@@ -30,8 +28,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
-		public Vector3 velocity;
 	}
 
 	public class CharacterJoint : Component

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's Renderer family (MeshRenderer, SkinnedMeshRenderer, ParticleSystemRenderer,
-// TrailRenderer): nothing is drawn; reading material gives this renderer its own copy, as in the engine.
+// Stand-in for the Unity engine's Renderer family (MeshRenderer, SkinnedMeshRenderer, TrailRenderer):
+// nothing is drawn; reading material gives this renderer its own copy, as in the engine.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -49,16 +49,7 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 	}
 
-	public class ParticleSystemRenderer : Renderer
-	{
-	}
-
 	public class TrailRenderer : Renderer
 	{
-		public float time = 5f;
-
-		public void Clear()
-		{
-		}
 	}
 }

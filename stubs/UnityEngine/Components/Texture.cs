@@ -8,21 +8,13 @@ namespace UnityEngine
 {
 	public enum TextureWrapMode
 	{
-		Repeat = 0,
-		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3
+		Clamp = 1
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7,
-		BGRA32 = 14
+		RGBA32 = 4
 	}
 
 	public class Texture : Object
@@ -33,13 +25,11 @@ namespace UnityEngine
 		public virtual int width
 		{
 			get { return w; }
-			set { w = value; }
 		}
 
 		public virtual int height
 		{
 			get { return h; }
-			set { h = value; }
 		}
 
 		public TextureWrapMode wrapMode;
@@ -99,7 +89,6 @@ namespace UnityEngine
 	{
 		public static RenderTexture active;
 		public int depth;
-		bool created;
 
 		RenderTexture()
 		{
@@ -110,22 +99,6 @@ namespace UnityEngine
 			w = width;
 			h = height;
 			this.depth = depth;
-		}
-
-		public bool Create()
-		{
-			created = true;
-			return true;
-		}
-
-		public bool IsCreated()
-		{
-			return created;
-		}
-
-		public void Release()
-		{
-			created = false;
 		}
 	}
 

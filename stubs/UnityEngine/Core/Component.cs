@@ -22,12 +22,6 @@ namespace UnityEngine
 			get { return owner.transform; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		internal override string GetName()
 		{
 			return owner != null ? owner.name : "";
@@ -58,16 +52,6 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			return owner.GetComponentInChildren<T>(includeInactive);
@@ -81,16 +65,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return owner.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage(methodName, value, options);
 		}
 	}
 
@@ -138,21 +112,6 @@ namespace UnityEngine
 			invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName));
 		}
 
-		public void CancelInvoke()
-		{
-			invokes.Clear();
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			invokes.RemoveAll(i => i.Value == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return invokes.Exists(i => i.Value == methodName);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Routine r = new Routine { owner = this, body = routine, handle = new Coroutine() };
@@ -165,15 +124,6 @@ namespace UnityEngine
 			routines.Add(r);
 			r.Step();
 			return r.handle;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			routines.RemoveAll(r => r.handle == routine);
-			if (routine != null)
-			{
-				routine.done = true;
-			}
 		}
 
 		public void StopAllCoroutines()

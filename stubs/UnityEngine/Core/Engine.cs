@@ -14,9 +14,7 @@ namespace UnityEngine
 		internal static List<GameObject> Objects = new List<GameObject>();
 		internal static int building;
 		internal static int makingPrefabs;
-		internal static string buildingScene;
 		static List<KeyValuePair<float, Object>> pendingDestroy = new List<KeyValuePair<float, Object>>();
-		static List<Action> endOfFrame = new List<Action>();
 
 		/// <summary>Objects made inside this scope are prefabs: templates whose scripts never run.</summary>
 		public static IDisposable MakingPrefabs()
@@ -71,7 +69,6 @@ namespace UnityEngine
 			}
 			Objects.Clear();
 			pendingDestroy.Clear();
-			endOfFrame.Clear();
 			Time.Reset();
 			Input.Reset();
 			EventSystems.EventSystem.PointerOverUI = false;
@@ -137,11 +134,6 @@ namespace UnityEngine
 			{
 				RunTimers(b, true);
 			}
-			foreach (Action a in endOfFrame.ToArray())
-			{
-				endOfFrame.Remove(a);
-				a();
-			}
 			foreach (KeyValuePair<float, Object> d in pendingDestroy.ToArray())
 			{
 				if (d.Key <= Time.time)
@@ -152,12 +144,6 @@ namespace UnityEngine
 			}
 			Input.EndFrame();
 			SceneManagement.SceneManager.EndOfFrame();
-		}
-
-		/// <summary>Runs an action at the end of the current frame.</summary>
-		internal static void AtEndOfFrame(Action a)
-		{
-			endOfFrame.Add(a);
 		}
 
 		static List<MonoBehaviour> LiveBehaviours()
@@ -443,16 +429,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
-
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTime; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time; }
-		}
 
 		internal static void Advance()
 		{

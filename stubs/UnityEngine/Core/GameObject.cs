@@ -18,7 +18,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool activeSelf0 = true;
 		[NonSerialized] internal bool dontDestroyOnLoad;
 		[NonSerialized] internal bool prefab;
-		[NonSerialized] internal string sceneName;
 		[NonSerialized] Transform ownTransform;
 
 		public int layer;
@@ -36,7 +35,6 @@ namespace UnityEngine
 		{
 			this.name = name;
 			prefab = Engine.makingPrefabs > 0;
-			sceneName = Engine.buildingScene;
 			bool rect = Array.IndexOf(types, typeof(RectTransform)) >= 0;
 			ownTransform = rect ? new RectTransform() : new Transform();
 			Attach(ownTransform);
@@ -104,11 +102,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string t)
-		{
-			return tag == t;
-		}
-
 		internal void Attach(Component c)
 		{
 			c.owner = this;
@@ -124,12 +117,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes<RequireComponent>(true))
 			{
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				if (GetComponent(rc.m_Type0) == null)
 				{
-					if (req != null && GetComponent(req) == null)
-					{
-						AddComponent(req);
-					}
+					AddComponent(rc.m_Type0);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -155,18 +145,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 			{
 				if (type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type)
 				{
 					return c;
 				}
@@ -260,23 +238,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.Objects)
 			{
 				if (go.name == name && go.IsLive)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.Objects)
-			{
-				if (go.tag == tag && go.IsLive)
 				{
 					return go;
 				}

@@ -81,19 +81,9 @@ namespace UnityEngine
 			return !held[button] && wasHeld[button];
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return keys.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return keys.Contains(key) && !keysBefore.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !keys.Contains(key) && keysBefore.Contains(key);
 		}
 	}
 
@@ -103,16 +93,9 @@ namespace UnityEngine
 		public static int height = 600;
 	}
 
-	public enum RuntimePlatform
-	{
-		Android
-	}
-
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor = false;
 
 		/// <summary>The GAME_DATA_PATH environment variable, else a folder under the temporary folder.</summary>
 		public static string persistentDataPath
@@ -127,11 +110,6 @@ namespace UnityEngine
 				Directory.CreateDirectory(path);
 				return path;
 			}
-		}
-
-		public static string dataPath
-		{
-			get { return persistentDataPath; }
 		}
 
 		/// <summary>Prints the address; nothing is opened.</summary>
@@ -205,11 +183,6 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, value);
@@ -219,12 +192,6 @@ namespace UnityEngine
 		{
 			JsonElement e;
 			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue = "")
@@ -260,12 +227,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags
-	{
-		None = 0,
-		HideAndDontSave = 61
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
@@ -276,46 +237,12 @@ namespace UnityEngine
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max)
-		{
-		}
-	}
-
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class SpaceAttribute : Attribute
 	{
 		public SpaceAttribute(float height = 8f)
 		{
 		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TextAreaAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute
-	{
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -331,34 +258,14 @@ namespace UnityEngine
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 }

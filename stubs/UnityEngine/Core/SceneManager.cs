@@ -9,8 +9,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single,
-		Additive
+		Additive = 1
 	}
 
 	public struct Scene
@@ -33,11 +32,6 @@ namespace UnityEngine.SceneManagement
 			builders[name] = build;
 		}
 
-		public static Scene GetActiveScene()
-		{
-			return new Scene { name = loaded.Count > 0 ? loaded[0] : "" };
-		}
-
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void LoadScene(string name)
 		{
@@ -55,12 +49,10 @@ namespace UnityEngine.SceneManagement
 		public static void Build(string name)
 		{
 			loaded.Add(name);
-			Engine.buildingScene = name;
 			using (Engine.Building())
 			{
 				builders[name]();
 			}
-			Engine.buildingScene = null;
 		}
 
 		internal static void EndOfFrame()
@@ -109,7 +101,6 @@ namespace UnityEngine.SceneManagement
 			singleLoad = null;
 		}
 	}
-
 }
 
 namespace UnityEngine

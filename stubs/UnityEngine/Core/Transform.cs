@@ -42,18 +42,6 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -69,11 +57,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.up; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
@@ -86,34 +69,9 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			localPosition += localRotation * translation;
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
-		}
-
 		public void LookAt(Transform target, Vector3 worldUp)
 		{
 			LookAt(target.position, worldUp);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
 		}
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -123,11 +81,6 @@ namespace UnityEngine
 			{
 				rotation = Quaternion.LookRotation(d, worldUp);
 			}
-		}
-
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
 		}
 
 		/// <summary>With worldPositionStays the object keeps its world position, rotation and scale.</summary>
@@ -194,15 +147,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetAsLastSibling()
-		{
-			if (parentTransform != null)
-			{
-				parentTransform.children.Remove(this);
-				parentTransform.children.Add(this);
-			}
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
@@ -213,10 +157,5 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
-
-		public Rect rect
-		{
-			get { return new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y); }
-		}
 	}
 }
