@@ -9,7 +9,7 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class Advert : MonoBehaviour
 {
-	const string gameId = "1480112";
+	const string gameId = "0000000";
 	const string rewardedPlacement = "rewardedVideo";
 
 	// How long Show waits for an ad that is not ready yet before giving up, in real seconds.
