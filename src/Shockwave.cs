@@ -133,7 +133,7 @@ class Shockwave : MonoBehaviour {
 					// the swept span covers every frame since the last update.
 					lastPos = transform.position;
 				}else if( !p.dead ){
-					// A lunge starts only for a player within jumpRadius, in front of the motion
+					// A lunge starts only for a living player within jumpRadius, in front of the motion
 					// (negative dot) and within 65 degrees of the heading.
 					if(Vector3.Distance(transform.position, p.transform.position)  < jumpRadius
 						&& Vector3.Dot(velocity, transform.position - p.transform.position) < 0.0f
