@@ -111,8 +111,6 @@ public static partial class MainScene
 			languageScreen.languageButtonPrefab = b.gameObject;
 		}
 		Kit.Button("Language", t, () => languages.SetActive(true));
-		Kit.Label("LanguageName", t).gameObject.Add<FormatLocString>().formatString = "Language: {0}";
-		t.Find("LanguageName").GetComponent<FormatLocString>().arg = "English";
 
 		ui.notificationsEnableWindow = Kit.Ui("NotificationsRequest", canvas, false);
 		Kit.Button("Enable", ui.notificationsEnableWindow.transform, () => { settings.notificationsToggle.isOn = false; settings.NotificationsDisabled = false; ui.notificationsEnableWindow.SetActive(false); });
@@ -182,6 +180,8 @@ public static partial class MainScene
 		ui.pauseMenu = Kit.Ui("PauseMenu", canvas, false);
 		Kit.Button("Resume", ui.pauseMenu.transform, ui.Resume);
 		Kit.Button("Menu", ui.pauseMenu.transform, () => ui.Restart(false));
+		Kit.Label("PauseTip", ui.pauseMenu.transform).gameObject.Add<FormatLocString>().formatString = "TIP: {0}";
+		ui.pauseMenu.transform.Find("PauseTip").GetComponent<FormatLocString>().arg = "Keep the castle inflated!";
 
 		ui.tapUI = (RectTransform)Kit.Ui("TapUI", canvas, false).transform;
 		Kit.States(ui.tapUI.gameObject, "TapUI:1");

@@ -273,7 +273,10 @@ public class Config
 					text += "\r\n";
 				}
 			}
-			// Keys that are set in memory but absent from the file are not appended.
+			foreach (Config.ConfigParam configParam in dictionary.Values)
+			{
+				text += configParam.ToString() + "\r\n";
+			}
 			using (StreamWriter streamWriter = File.CreateText("config.txt"))
 			{
 				streamWriter.Write(text);

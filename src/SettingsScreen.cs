@@ -44,4 +44,8 @@ public class SettingsScreen : MonoBehaviour {
 		musicToggle.isOn = PlayerPrefs.GetInt("SettingMusicMuted", 0) == 1;
 		notificationsToggle.isOn = PlayerPrefs.GetInt("SettingNotificationsDisabled", 0) == 1;
 	}
+
+	void OnEnable () {
+		if (Social.localUser.authenticated) socialLoginText.text = Social.localUser.userName;
+	}
 }

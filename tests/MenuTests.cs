@@ -159,7 +159,6 @@ public class MenuTests
 		Assert.Equal(new[] { "English", "Español", "Français", "Deutsch" }, buttons.Select(b => b.GetComponentInChildren<Text>().text));
 		Assert.Equal(new[] { "English", "Spanish", "French", "German" }, buttons.Select(b => b.language));
 		Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
-		Assert.Equal("Language: English", Commands.Find<Text>("LanguageName").text);
 
 		// An unknown language closes the picker and changes nothing.
 		GameObject picker = buttons[0].transform.parent.parent.gameObject;
@@ -232,6 +231,7 @@ public class MenuTests
 		Assert.True(Social.localUser.authenticated);
 		Assert.True(Logged("Social sign-in succeeded: Local User"));
 		game.Run("click Settings");
+		Assert.Equal("Local User", Commands.Find<Text>("SignInText").text);
 		game.Run("click Rate");
 		game.Run("click ReportBug");
 		game.Run("click SignIn");

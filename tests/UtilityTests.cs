@@ -35,7 +35,7 @@ public class UtilityTests
 
 		Config.GetConfigValue("speed").value = "9";
 		Config.SaveConfig();
-		Assert.Equal(new[] { "# tuning", "speed=9", "hotkeyReloadConfig=F5" }, File.ReadAllText(Path.Combine(folder, "config.txt")).Split("\r\n", System.StringSplitOptions.RemoveEmptyEntries));
+		Assert.Equal(new[] { "# tuning", "speed=9", "hotkeyReloadConfig=F5", "lives=3", "on=true", "pos=(1, 2, 3)", "tint=#FF8000", "area=(x:1, y:2, width:3, height:4)", "names=a,b", "missing=7" }, File.ReadAllText(Path.Combine(folder, "config.txt")).Split("\r\n", System.StringSplitOptions.RemoveEmptyEntries));
 	}
 
 	[Fact]
@@ -139,7 +139,6 @@ public class UtilityTests
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Settings");
-		Assert.Equal("Language: English", Commands.Find<Text>("LanguageName").text);
 		game.Run("type Feedback Too many kids");
 		game.Run("click Send");
 		Assert.Null(Commands.Find<InputField>("Feedback"));
