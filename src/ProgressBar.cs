@@ -14,8 +14,6 @@ public class ProgressBar : MonoBehaviour
 	public Color glowColor = Color.white;
 	/// <summary>The filled image; the Image on this object when not set.</summary>
 	public Image bar;
-	/// <summary>Optional image that glows in glowColor.</summary>
-	public Image glow;
 
 	void LateUpdate()
 	{
@@ -26,9 +24,5 @@ public class ProgressBar : MonoBehaviour
 		float f = maxValue > 0f ? Mathf.Clamp01(Value / maxValue) : 0f;
 		bar.fillAmount = invert ? 1f - f : f;
 		bar.color = targetColor;
-		if (glow != null)
-		{
-			glow.color = glowColor;
-		}
 	}
 }

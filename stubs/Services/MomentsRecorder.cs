@@ -41,7 +41,6 @@ namespace Moments
 		/// <summary>The kept frames, oldest first; at most FramePerSecond * BufferSize of them.</summary>
 		public List<RenderTexture> Frames = new List<RenderTexture>();
 
-		public Action OnPreProcessingDone;
 		public Action<int, float> OnFileSaveProgress;
 		public Action<int, string> OnFileSaved;
 
@@ -88,17 +87,12 @@ namespace Moments
 
 		public void Save()
 		{
-			Save(DateTime.Now.ToString("yyyyMMddHHmmssffff"));
-		}
-
-		public void Save(string filename)
-		{
 			if (state == RecorderState.PreProcessing || gif != null)
 			{
 				Debug.LogWarning("Moments: attempting to save during the pre-processing step.");
 				return;
 			}
-			savePath = Path.Combine(Application.persistentDataPath, filename + ".gif");
+			savePath = Path.Combine(Application.persistentDataPath, DateTime.Now.ToString("yyyyMMddHHmmssffff") + ".gif");
 			workerId = ++nextWorkerId;
 			frameCount = Math.Max(1, Frames.Count);
 			state = RecorderState.PreProcessing;
@@ -118,10 +112,6 @@ namespace Moments
 				gif.Frames.RootFrame.Metadata.GetGifMetadata().FrameDelay = FrameDelayCentiseconds();
 				encodedFrames = 1;
 				state = RecorderState.Paused;
-				if (OnPreProcessingDone != null)
-				{
-					OnPreProcessingDone();
-				}
 			}
 			else if (gif != null)
 			{

@@ -16,7 +16,7 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 		public SpriteState spriteState;
 
-		// Interactable, and no CanvasGroup above it (up to one that ignores its parents) says otherwise.
+		// Interactable, and no CanvasGroup above it says otherwise.
 		public virtual bool IsInteractable()
 		{
 			if (!interactable)
@@ -26,16 +26,9 @@ namespace UnityEngine.UI
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
-				if (g != null && g.enabled)
+				if (g != null && g.enabled && !g.interactable)
 				{
-					if (!g.interactable)
-					{
-						return false;
-					}
-					if (g.ignoreParentGroups)
-					{
-						break;
-					}
+					return false;
 				}
 			}
 			return true;

@@ -21,7 +21,6 @@ namespace UnityEngine
 	public sealed class Animation : MonoBehaviour, IEnumerable
 	{
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		AnimationClip defaultClip;
 		List<AnimationState> states = new List<AnimationState>();
 		List<string> queue = new List<string>();
@@ -53,8 +52,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states.RemoveAll(s => s.name == newName);
-			WrapMode mode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode;
-			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = mode });
+			states.Add(new AnimationState { name = newName, clip = clip });
 		}
 
 		public IEnumerator GetEnumerator()
@@ -149,17 +147,11 @@ namespace UnityEngine
 					s.time = to;
 					AnimationEvent.Fire(gameObject, events, from, to, false);
 				}
-				else if (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong)
-				{
-					s.time = length > 0f ? (to - length) % length : 0f;
-					AnimationEvent.Fire(gameObject, events, from, length, true);
-					AnimationEvent.Fire(gameObject, events, 0f, s.time, false);
-				}
 				else
 				{
-					s.time = s.wrapMode == WrapMode.ClampForever ? length : 0f;
-					s.enabled = s.wrapMode == WrapMode.ClampForever;
-					if (from < length || length == 0f && s.wrapMode != WrapMode.ClampForever)
+					s.time = 0f;
+					s.enabled = false;
+					if (from < length || length == 0f)
 					{
 						AnimationEvent.Fire(gameObject, events, from, length, true);
 					}

@@ -8,10 +8,7 @@ namespace UnityEngine
 	{
 		public string functionName;
 		public float time;
-		public string stringParameter;
-		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 
 		// Fires the events whose time lies in [from, to), or [from, to] when includeEnd, on go's scripts
 		// through SendMessage, with the parameter the receiving method takes (as the engine does).
@@ -40,19 +37,10 @@ namespace UnityEngine
 				{
 					return intParameter;
 				}
-				if (t == typeof(float))
-				{
-					return floatParameter;
-				}
-				if (t == typeof(string))
-				{
-					return stringParameter;
-				}
 				if (t == typeof(AnimationEvent))
 				{
 					return this;
 				}
-				return objectReferenceParameter;
 			}
 			return null;
 		}

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public bool enabled;
 		public int layer;
-		public WrapMode wrapMode;
 
 		public float length
 		{

@@ -11,6 +11,5 @@ namespace UnityEngine
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 }
