@@ -4,19 +4,10 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Fresh;
 
 public class CharacterTests
 {
-	static string Text(string name)
-	{
-		return Commands.Find<Text>(name).text;
-	}
-
-	static bool Shows(string name)
-	{
-		return Commands.Find<Transform>(name) != null;
-	}
-
 	static Commands OpenCharacters(params (string, object)[] saved)
 	{
 		Commands game = Fresh.Launch(saved.Append(("shownIntro", 1)).Append(("doneTutorial", 1)).ToArray());
@@ -102,7 +93,6 @@ public class CharacterTests
 	[Fact]
 	public void D2_GoodieBagSpendsCandyAndItsPinataUnlocksACharacterToPlayWith()
 	{
-		Debug.Lines.Clear();
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 2100));
 		game.Run("click Play");
 		game.Run("wait 2");

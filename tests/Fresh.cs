@@ -68,4 +68,14 @@ public static class Fresh
 		game.Run("wait 3");
 		return game;
 	}
+
+	public static string Text(string name)
+	{
+		return Commands.Find<UnityEngine.UI.Text>(name).text;
+	}
+
+	public static bool Shows(string name)
+	{
+		return Commands.Find<Transform>(name) != null;
+	}
 }

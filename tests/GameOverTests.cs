@@ -4,22 +4,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static Fresh;
 
 public class GameOverTests
 {
 	static GameOverScreen Screen
 	{
 		get { return UIManager.main.gameOverUI.GetComponent<GameOverScreen>(); }
-	}
-
-	static string Text(string name)
-	{
-		return Commands.Find<UnityEngine.UI.Text>(name).text;
-	}
-
-	static bool Shows(string name)
-	{
-		return Commands.Find<Transform>(name) != null;
 	}
 
 	static int Logged(string start)
@@ -29,7 +20,6 @@ public class GameOverTests
 
 	static Commands Launch(params (string, object)[] saved)
 	{
-		Debug.Lines.Clear();
 		return Fresh.Launch(saved);
 	}
 

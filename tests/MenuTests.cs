@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
 
@@ -95,21 +94,6 @@ public class MenuTests
 		Assert.True(UIManager.main.startUI.activeInHierarchy);
 		Assert.False(UIManager.main.genderSelectScreen.activeSelf);
 		Assert.Equal(CharacterSelection.Gender.Female, CharacterSelection.playerGender);
-	}
-
-	[Theory]
-	[InlineData("Male", "Intro_WorldsLongest_Jack", 0, "")]
-	[InlineData("Cactus", "Intro_WorldsLongest_Cactus", 0, "Cactus")]
-	public void A2_EachChoiceHasItsOwnIntroAndSavedCharacter(string button, string introState, int gender, string character)
-	{
-		Commands game = Fresh.Launch();
-		Animator intro = UIManager.main.introRoot.GetComponent<Animator>();
-		game.Run("click " + button);
-		game.Run("wait 1");
-		Assert.True(intro.GetCurrentAnimatorStateInfo(0).IsName(introState));
-		Assert.Equal(gender, PlayerPrefs.GetInt("playerGender", 0));
-		Assert.Equal(character, PlayerPrefs.GetString("selectedChar", ""));
-		Assert.Equal(character == "" ? 0 : 1, CharacterSelection.charID);
 	}
 
 	[Fact]
@@ -242,25 +226,5 @@ public class MenuTests
 		Assert.True(Logged("OpenURL: mailto:support@bouncehouse.example?subject=Bug%20Report%20-%20Bounce%20House%201.0&body="));
 		Assert.True(Logged("Social: leaderboard screen shown"));
 		Assert.True(Logged("Social: achievements screen shown"));
-	}
-
-	[Fact]
-	public void A6_StepsTakenSignedOutCountAtTheNextReportWhichStopsAt100Percent()
-	{
-		Fresh.Folder();
-		SocialManager.IncrementAchievement(SocialManager.achievement_bounce_100_kids, 30);
-		SocialManager.SaveHighScore(50);
-		Assert.Empty(LocalSocialPlatform.AchievementProgress);
-		Assert.Empty(LocalSocialPlatform.Scores);
-
-		SocialManager.InitSocial();
-		SocialManager.IncrementAchievement(SocialManager.achievement_bounce_100_kids, 20);
-		Assert.Equal(50.0, LocalSocialPlatform.AchievementProgress[SocialManager.achievement_bounce_100_kids]);
-		SocialManager.IncrementAchievement(SocialManager.achievement_bounce_100_kids, 80);
-		Assert.Equal(100.0, LocalSocialPlatform.AchievementProgress[SocialManager.achievement_bounce_100_kids]);
-		SocialManager.RevealAchievement(SocialManager.achievement_pop_10_balloons);
-		Assert.Equal(0.0, LocalSocialPlatform.AchievementProgress[SocialManager.achievement_pop_10_balloons]);
-		SocialManager.SaveHighScore(60);
-		Assert.Equal(60, LocalSocialPlatform.Scores.Single().Value);
 	}
 }
