@@ -545,6 +545,7 @@ public class CharacterSelection : MonoBehaviour
     {
         hiding = false;
         lastCharID = charID;
+        lastGender = playerGender;
         lastFeatureAnimationTime = Time.time;
     }
     

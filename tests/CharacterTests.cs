@@ -81,6 +81,8 @@ public class CharacterTests
 		game.Run("wait 2");
 		Assert.False(UIManager.main.charSelectUI.gameObject.activeSelf);
 		Assert.Equal(("Jack", -1, 1), (PlayerPrefs.GetString("selectedChar"), PlayerPrefs.GetInt("hatID"), PlayerPrefs.GetInt("playerGender")));
+		game.Run("click Characters");
+		game.Run("click CharSelectBack");
 
 		// Hats: the Pirate's own hat is locked (no Done), the cap is free.
 		game.Run("click Characters");
