@@ -488,6 +488,7 @@ public class CharacterSelection : MonoBehaviour
             // more) is re-attached to the focused character, as a fresh copy, because the
             // carousel's own hat instance goes back into the hat row.
             scrollPos = lastScrollPos;
+            targetScrollPos = lastScrollPos;
             
             if(charHats.ContainsKey(charID) && charHats[charID] >= 0)
             {

@@ -99,6 +99,9 @@ public class CharacterTests
 		game.Run("click Done");
 		Assert.Equal(0, UIManager.state);
 		Assert.Equal(("Jack", 4, 1), (PlayerPrefs.GetString("selectedChar"), PlayerPrefs.GetInt("hatID"), PlayerPrefs.GetInt("playerGender")));
+		game.Run("click Characters");
+		game.Run("wait 1");
+		Assert.Equal("Jill", Text("CharName"));
 	}
 
 	[Fact]
