@@ -131,6 +131,7 @@ public class CharacterTests
 		Assert.Contains(Text("UnlockText"), new[] { "Duplicate character!", UIManager.PlayerChars.First(c => c.Name == drawn.name).GenderedName });
 		game.Run("click ShareScreenshot");
 		game.Run("wait 0.1");
+		Assert.Contains(Debug.Lines, l => l.StartsWith("Share png:") && l.EndsWith("screenshot.jpg"));
 		byte[] png = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "screenshot.jpg"));
 		Assert.Equal("PNG", System.Text.Encoding.ASCII.GetString(png, 1, 3));
 
