@@ -335,7 +335,6 @@ public static partial class MainScene
 		thumbnail.Add<Button>().onClick.AddListener(ui.ShowShareWindow);
 
 		Kit.Button("PlayAgain", t, screen.PlayPressed);
-		Kit.Button("GameOverCharacters", t, ui.ShowCharSelect);
 	}
 
 	// Two candy effects, each candy that lands adding to the total; the second (for large amounts,

@@ -48,13 +48,14 @@ public static partial class MainScene
 		Transform menu = ui.startUI.transform;
 		Kit.Button("Play", menu, () => ui.StartGame(false));
 		Kit.Button("Tutorial", menu, ui.StartTutorial);
-		ui.charSelectButton = Kit.Button("Characters", menu, ui.ShowCharSelect, false).gameObject;
-		ui.newCharNotificationCircle = Kit.Ui("NewCharacter", ui.charSelectButton.transform, false);
 		Kit.Button("Settings", menu, ui.ShowSettingsMenu);
 		Kit.Button("Leaderboard", menu, ui.ShowLeaderboard);
 		Kit.Button("Achievements", menu, ui.ShowAchievements);
 		ui.highScoreMainMenu = Kit.Label("BestDistance", Kit.Ui("HighScore", menu).transform);
 		ui.coinText = Kit.AdvLabel("Candy", canvas);
+		// The candy count shows on the menu and at game over (not in a round), the Characters button with it.
+		ui.charSelectButton = Kit.Button("Characters", ui.coinText.transform, ui.ShowCharSelect, false).gameObject;
+		ui.newCharNotificationCircle = Kit.Label("NewCharacter", ui.charSelectButton.transform, "New!", false).gameObject;
 		ui.gameOverScore = Kit.Label("Distance", canvas);
 		ui.gameOverScore.gameObject.Add<AdvText>();
 		ui.gameOverScore.gameObject.Add<DistanceUI>();

@@ -129,6 +129,7 @@ public class CharacterTests
 		Assert.True(PlayerPrefs.GetInt("character_" + drawn.name) >= 1);
 		Assert.False(CharacterSelection.CharIsLocked(UIManager.PlayerChars.FindIndex(c => c.Name == drawn.name)));
 		Assert.Contains(Text("UnlockText"), new[] { "Duplicate character!", UIManager.PlayerChars.First(c => c.Name == drawn.name).GenderedName });
+		Assert.True(UIManager.main.charSelectButton.activeInHierarchy);
 		game.Run("click ShareScreenshot");
 		game.Run("wait 0.1");
 		Assert.Contains(Debug.Lines, l => l.StartsWith("Share png:") && l.EndsWith("screenshot.jpg"));
