@@ -72,6 +72,8 @@ public class CharacterTests
 		game.Run("wait 2");
 		Assert.False(UIManager.main.charSelectUI.gameObject.activeSelf);
 		Assert.Equal(("Jack", -1, 1), (PlayerPrefs.GetString("selectedChar"), PlayerPrefs.GetInt("hatID"), PlayerPrefs.GetInt("playerGender")));
+		game.Run("click Characters");
+		game.Run("click CharSelectBack");
 
 		// Hats: the Pirate's own hat is locked (no Done), the cap is free.
 		game.Run("click Characters");
@@ -88,6 +90,9 @@ public class CharacterTests
 		game.Run("click Done");
 		Assert.Equal(0, UIManager.state);
 		Assert.Equal(("Jack", 4, 1), (PlayerPrefs.GetString("selectedChar"), PlayerPrefs.GetInt("hatID"), PlayerPrefs.GetInt("playerGender")));
+		game.Run("click Characters");
+		game.Run("wait 1");
+		Assert.Equal("Jill", Text("CharName"));
 	}
 
 	[Fact]
@@ -114,8 +119,10 @@ public class CharacterTests
 		Assert.True(PlayerPrefs.GetInt("character_" + drawn.name) >= 1);
 		Assert.False(CharacterSelection.CharIsLocked(UIManager.PlayerChars.FindIndex(c => c.Name == drawn.name)));
 		Assert.Contains(Text("UnlockText"), new[] { "Duplicate character!", UIManager.PlayerChars.First(c => c.Name == drawn.name).GenderedName });
+		Assert.True(UIManager.main.charSelectButton.activeInHierarchy);
 		game.Run("click ShareScreenshot");
 		game.Run("wait 0.1");
+		Assert.Contains(Debug.Lines, l => l.StartsWith("Share png:") && l.EndsWith("screenshot.jpg"));
 		byte[] png = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "screenshot.jpg"));
 		Assert.Equal("PNG", System.Text.Encoding.ASCII.GetString(png, 1, 3));
 
