@@ -98,6 +98,17 @@ public class Commands
 	public static bool Click(string name)
 	{
 		Button button = Array.Find(UnityEngine.Object.FindObjectsOfType<Button>(), b => b.GetComponentInChildren<Text>()?.text == name) ?? Find<Button>(name);
+		if (button != null)
+		{
+			// The finger is down on the button for a frame; the button fires as it lifts. The host lays
+			// out no buttons, so the finger is put in the screen's corner, off the game's tap areas.
+			Input.mousePosition = Vector3.zero;
+			Input.SetMouseButton(0, true);
+			UnityEngine.EventSystems.EventSystem.PointerOverUI = true;
+			Engine.Frame();
+			Input.SetMouseButton(0, false);
+			UnityEngine.EventSystems.EventSystem.PointerOverUI = false;
+		}
 		if (button == null || !button.Press())
 		{
 			Console.WriteLine("No button to press: " + name);

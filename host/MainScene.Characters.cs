@@ -280,18 +280,26 @@ public static partial class MainScene
 		screen.goodieBagProgress = ProgressUpdater("GoodieBagBar", bagProgressNode.transform, "{0}/" + ShakerMaker.cost);
 		screen.goodieBagProgress.progressBar.maxValue = ShakerMaker.cost;
 
-		// The daily gift: its reward pays out in candy; the doubled gift (free without ads) beside it.
+		// The daily gift: its reward pays out in candy; the doubled gift (free without ads) beside it,
+		// shown while its offer plays, its candy worth ten each (the range is the gift's total / 10).
 		screen.doubleGiftNode = Kit.Ui("DoubleGift", t);
-		Kit.States(screen.doubleGiftNode, "DoubleGiftIdle:1", "DoubleGift-FreeWithIAP:1", "DoubleDailyGift:1");
-		Text doubleGiftCount = Kit.Label("DoubleGiftCountText", screen.doubleGiftNode.transform);
-		ui.freeDoubleDailyGift = Reward("FreeDoubleGift", doubleGiftCount.transform, new Vector2(20, 40));
+		Animator doubleGift = Kit.States(screen.doubleGiftNode, "DoubleGiftIdle:1", "DoubleGift-FreeWithIAP:1", "DoubleDailyGift:1");
+		Text doubleGiftCount = Kit.Label("DoubleGiftCountText", screen.doubleGiftNode.transform, "", false);
+		ui.freeDoubleDailyGift = Reward("FreeDoubleGift", doubleGiftCount.transform, new Vector2(20, 40), 10);
+		Button takeDoubleGift = Kit.Button("TakeDoubleGift", screen.doubleGiftNode.transform, () => ui.freeDoubleDailyGift.gameObject.SetActive(true), false);
+		Button watchAdDoubleGift = Kit.Button("WatchAdDoubleGift", screen.doubleGiftNode.transform, screen.DoubleDailyGift, false);
+		doubleGift.ShowIn("DoubleGift-FreeWithIAP", doubleGiftCount.gameObject);
+		doubleGift.ShowIn("DoubleDailyGift", doubleGiftCount.gameObject);
+		doubleGift.ShowIn("DoubleGift-FreeWithIAP", takeDoubleGift.gameObject);
+		doubleGift.ShowIn("DoubleDailyGift", watchAdDoubleGift.gameObject);
 		CandyReward giftReward = Reward("DailyGiftReward", t, new Vector2(20, 40));
 		giftReward.dailyReward = true;
 		Button giftButton = Kit.Button("DailyGift", t, null, false);
 		DailyGift gift = giftButton.gameObject.Add<DailyGift>();
 		gift.rewardObject = giftReward.gameObject;
-		giftButton.onClick.AddListener(gift.GiveReward);
+		// The offer shows first, so that the gift's reward finds the count text to write the doubled figure in.
 		giftButton.onClick.AddListener(screen.CheckShowDoubleGift);
+		giftButton.onClick.AddListener(gift.GiveReward);
 		screen.dailyGiftButton = giftButton.gameObject;
 
 		// The double-candy offer (shown by the Animator's "doubleCandy").

@@ -92,6 +92,7 @@ public class ContinueScreen : MonoBehaviour
 	}
 	
 	public void Close() {
+		GameManager.timeScale = UIManager.initialTimeScale;
 		UIManager.ShowGameOver(1.4f);
 		
 		gameObject.SetActive(false);

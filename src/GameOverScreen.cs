@@ -335,6 +335,9 @@ public class GameOverScreen : MonoBehaviour
 
 		// update the progress bar
 		if (goodieBagProgress && goodieBagProgress.targetCount < UIManager.Coins) {
+			if (goodieBagProgress.targetCount <= ShakerMaker.cost && UIManager.Coins > ShakerMaker.cost && goodieBagProgress.gameObject.activeInHierarchy) {
+				UnlockShakerMaker();
+			}
 			goodieBagProgress.targetCount = UIManager.Coins;
 		}
 
@@ -403,6 +406,7 @@ public class GameOverScreen : MonoBehaviour
 		
 		print("SpawnCandy: " + count + " -> " + final + " + " + remainder + "*" + (multiplier - 1));
 		
+		targetCandyAmt = UIManager.SessionCoins + count;
 		ps[0].gameObject.SetActive(true);
 		ps[0].Emit(final);
 		
@@ -442,6 +446,10 @@ public class GameOverScreen : MonoBehaviour
 		if (doubledCandy) return;
 		
 		UIManager.Advert.Show(() => { SpawnDoubleCandy(); }, "rewardedVideo");
+	}
+	
+	public void DoubleDailyGift() {
+		UIManager.Advert.Show(() => { UIManager.main.freeDoubleDailyGift.gameObject.SetActive(true); }, "rewardedVideo");
 	}
 	
 	

@@ -1203,6 +1203,7 @@ public class UIManager : MonoBehaviour
 		{
 			main.allowContinue = false;
 			isGameOver = true;
+			Time.timeScale = GameManager.timeScale = 0f;
 			main.continueUI.SetActive(true);
 			return;
 		}
@@ -1215,6 +1216,7 @@ public class UIManager : MonoBehaviour
 	public static void HideContinueScreen()
 	{
 		GameManager.timeScale = initialTimeScale;
+		Time.timeScale = GameManager.timeScale;
 		main.continueUI.SetActive(false);
 		main.gameUI.SetActive(true);
 		main.gameOverTime = -1f;

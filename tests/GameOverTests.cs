@@ -61,6 +61,7 @@ public class GameOverTests
 		Assert.Equal(150, PlayerPrefs.GetInt("numCoins"));
 		Assert.False(UIManager.main.continueUI.activeSelf);
 		Assert.False(UIManager.isGameOver);
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, Logged("Analytics event Continue: type=1"));
 
 		// The second end of the run goes straight to the game-over screen.
@@ -94,10 +95,13 @@ public class GameOverTests
 		// A short tutorial run: the continue screen runs out into the game over.
 		game.Run("click Play");
 		game.Run("wait 2");
+		int caught = (int)(Player.mainPlayer.transform.position.x - UIManager.main.referenceDistance);
 		UIManager.GameOver("Deflation");
 		game.Run("wait 6.5");
 		Assert.False(UIManager.main.continueUI.activeSelf);
 		Assert.True(UIManager.main.gameOverUI.activeSelf);
+		Assert.Equal(1f, GameManager.timeScale);
+		Assert.Equal(caught, UIManager.lastScore);
 		Assert.InRange(UIManager.lastScore, 1, 35);
 		Assert.Equal(40, PlayerPrefs.GetInt("highScore"));
 		Assert.False(UIManager.main.gameOverNewTopScore.activeSelf);
@@ -166,6 +170,9 @@ public class GameOverTests
 		Assert.Equal(1, PlayerPrefs.GetInt("introGift"));
 		TimeSpan wait = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("nextGiftTime"))) - DateTime.Now;
 		Assert.InRange(wait.TotalMinutes, 4.9, 5);
+		game.Run("click WatchAdDoubleGift");
+		game.Run("wait 1.5");
+		Assert.Equal(1740, UIManager.Coins);
 
 		game.Run("click PlayAgain");
 		game.Run("wait 1");
@@ -180,23 +187,31 @@ public class GameOverTests
 	public void C3_SlideInsShowBagProgressTheRatePromptOnceThenATipOrTheTimers()
 	{
 		string later = (DateTime.Now + TimeSpan.FromHours(2)).ToBinary().ToString();
-		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 300), ("nextGiftTime", later));
+		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 985), ("nextGiftTime", later));
 		game.Run("click Play");
 		game.Run("wait 2");
+		UIManager.AddCoin(10);
 		EndRound(game);
-		Assert.Equal("300/1000", Text("GoodieBagBarCount"));
+		Assert.Equal("985/1000", Text("GoodieBagBarCount"));
 		Assert.False(Shows("GoodieBagReady"));
 		Assert.False(Shows("DailyGift"));
 		Assert.True(Shows("RatePrompt"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ratedGame"));
 
+		// Play Again before the candy has landed still banks it.
 		game.Run("click PlayAgain");
 		game.Run("wait 2");
+		Assert.Equal(995, UIManager.Coins);
+		UIManager.AddCoin(10);
 		EndRound(game);
 		Assert.False(Shows("RatePrompt"));
 		string tip = Shows("Tip") ? Text("TipText") : null;
 		string timer = Shows("Timers") ? Text("GiftTimer") : null;
 		Assert.True(tip != null && tip.StartsWith("TIP: ") && Screen.tipStrings.Any(tip.EndsWith) || timer != null && timer.StartsWith("1:59:"), tip + timer);
+		// The candy that takes the total past the bag's cost opens it on this screen.
+		game.Run("tap 400 300");
+		game.Run("wait 1.5");
+		Assert.True(Shows("OpenGoodieBag"));
 	}
 
 	[Fact]

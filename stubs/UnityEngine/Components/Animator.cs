@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Animator: states the host adds, each with a length and events; the
 // current state plays for its length (times speed, scaled or unscaled time by updateMode) and holds there.
-// Bool parameters show the objects the host binds to them (ShowWhile). A MonoBehaviour here (a Behaviour in the engine)
-// so that it hears OnEnable (back to the default state) and OnDisable (parameters reset).
+// Bool parameters show the objects the host binds to them (ShowWhile), and played states theirs (ShowIn).
+// A MonoBehaviour here (a Behaviour in the engine) so that it hears OnEnable (back to the default state) and
+// OnDisable (parameters reset).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -76,6 +77,18 @@ namespace UnityEngine
 				time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * states[index].length;
 				done = false;
 			}
+			foreach (KeyValuePair<string, GameObject> shown in shownIn)
+			{
+				shown.Value.SetActive(shownIn.Exists(s => s.Value == shown.Value && s.Key == stateName));
+			}
+		}
+
+		List<KeyValuePair<string, GameObject>> shownIn = new List<KeyValuePair<string, GameObject>>();
+
+		// The host's stand-in for a state's clip showing an object: target shows while that state is the last played.
+		public void ShowIn(string state, GameObject target)
+		{
+			shownIn.Add(new KeyValuePair<string, GameObject>(state, target));
 		}
 
 		List<KeyValuePair<string, GameObject>> shownWhile = new List<KeyValuePair<string, GameObject>>();
