@@ -18,11 +18,6 @@ public class GameOverTests
 		return Debug.Lines.Count(l => l.StartsWith(start));
 	}
 
-	static Commands Launch(params (string, object)[] saved)
-	{
-		return Fresh.Launch(saved);
-	}
-
 	/// <summary>Ends the round (its continue already used) and runs the game-over screen for a while.</summary>
 	static void EndRound(Commands game, float wait = 1.5f)
 	{
