@@ -612,13 +612,14 @@ public class UIManager : MonoBehaviour
 
 	/// <summary>
 	/// Places the chosen character at the menu preview's spot and pose, then slams it downward so
-	/// the round opens with an entrance. The hero-appear banners are removed a quarter second
-	/// later.
+	/// the round opens with an entrance. The hero-appear banner shows in slow motion; the banners
+	/// are removed a quarter second later.
 	/// </summary>
 	void SpawnPlayer()
 	{
 		mainCamera.enabled = true;
 		pauseButton.gameObject.SetActive(true);
+		ShowHeroAppearUI();
 		Destroy(maleHeroAppearUI,0.25f);
 		Destroy(femaleHeroAppearUI,0.25f);
 		GameObject p = CharacterSelection.GenerateCharacter(CharacterSelection.charID);

@@ -105,7 +105,7 @@ public class GameOverTests
 
 		// Play again: a longer run with candy and bounces, past 35 m and the best distance.
 		game.Run("click PlayAgain");
-		game.Run("wait 10");
+		game.Run("wait 12");
 		UIManager.AddCoin(10);
 		UIManager.main.sessionBounces = 10;
 		Assert.Equal(200, UIManager.Coins);

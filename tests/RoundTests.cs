@@ -9,12 +9,13 @@ using Object = UnityEngine.Object;
 
 public class RoundTests
 {
-	/// <summary>Past the tutorial, Play pressed; Random seeded so a run repeats.</summary>
+	/// <summary>Past the tutorial, Play pressed and the slow-motion entrance over; Random seeded so a run repeats.</summary>
 	static Commands Play(params (string, object)[] saved)
 	{
 		UnityEngine.Random.InitState(7);
 		Commands game = Fresh.Launch(saved.Concat(new (string, object)[] { ("shownIntro", 1), ("doneTutorial", 1) }).ToArray());
 		game.Run("click Play");
+		game.Run("wait 3.5");
 		return game;
 	}
 
@@ -52,6 +53,7 @@ public class RoundTests
 		Vector3 spot = ui.currentCharNode.position;
 		Assert.Null(Player.mainPlayer);
 		game.Run("click Play");
+		Assert.True(ui.maleHeroAppearUI.activeSelf && ui.slowMoTime > 3f);
 
 		Player hero = Player.mainPlayer;
 		Assert.Same(ui.gameRoot.transform, hero.transform.parent);
@@ -100,7 +102,7 @@ public class RoundTests
 	{
 		Commands game = Play();
 		Player hero = Player.mainPlayer;
-		List<LevelSegment> made = new List<LevelSegment>();
+		List<LevelSegment> made = new List<LevelSegment>(Level.currentSegments);
 		for (int i = 0; i < 240; i++)
 		{
 			if (i == 30)
@@ -257,13 +259,13 @@ public class RoundTests
 		Commands game = Play();
 		Hold();
 		UIManager ui = UIManager.main;
-		float start = Time.time;
+		float start = Time.time - UIManager.SessionTime;
 		Assert.Equal(1, UIManager.RoundNumber);
 		Assert.Equal(0f, ui.roundProgressUI.fillAmount);
 		Assert.True(Castle("KidSpawnerFront").isActiveAndEnabled && Castle("GroundWaveSpawner").isActiveAndEnabled);
 		Assert.False(Castle("BalloonSpawner").isActiveAndEnabled);
 		game.Run("wait 12.5");
-		Assert.Equal(10.5f / 23f, ui.roundProgressUI.fillAmount, 2);
+		Assert.Equal(UIManager.SessionTime / 23f - 2f / 25f, ui.roundProgressUI.fillAmount, 2);
 		var starts = new List<(int round, float time, float fillBefore, bool checkpoint)>();
 		while (UIManager.RoundNumber < 4)
 		{
@@ -444,7 +446,7 @@ public class RoundTests
 		UIManager ui = UIManager.main;
 		game.Run("click Play");
 		Assert.Null(Player.mainPlayer);
-		game.Run("wait 0.3");
+		game.Run("wait 3.5");
 		Player hero = Player.mainPlayer;
 		Assert.True(ui.gameRoot.GetComponent<Tutorial>().enabled && !Tutorial.finished);
 		Assert.False(ui.questUI.gameObject.activeSelf || ui.bestDistanceLine.activeSelf || !ui.tapUI.gameObject.activeSelf);

@@ -155,7 +155,7 @@ public class UtilityTests
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Play");
-		game.Run("wait 3");
+		game.Run("wait 4");
 		Spawner[] spawners = BouncyCastle.main.GetComponentsInChildren<Spawner>(true);
 		Vector3 ahead = Player.mainPlayer.transform.position + new Vector3(5, 0, 0);
 		GameObject wave = Object.Instantiate(spawners.First(s => s.name == "GroundWaveSpawner").prefabs[0], ahead, Quaternion.identity);
@@ -343,7 +343,7 @@ public class UtilityTests
 		Assert.False(UIManager.main.gameRoot.activeSelf);
 		Assert.True(intro.introTapUI.activeSelf);
 		game.Run("tap 400 300");
-		game.Run("wait 0.3");
+		game.Run("wait 1.5");
 		Assert.True(intro == null && !intro.introTapUI.activeSelf && UIManager.main.gameRoot.activeSelf);
 	}
 
