@@ -43,7 +43,8 @@ public class Player : MonoBehaviour
 	public List<Transform> headObjects = new List<Transform>();
 	public TrailRenderer trail;
 	/// <summary>
-	/// The x the hero heads for. It runs on ahead at runSpeed while the hero is alive.
+	/// The x the hero heads for. It runs on ahead at runSpeed while the hero is alive and the game
+	/// is not over; once it is, the hero comes to rest.
 	/// </summary>
 	public float targetX;
 
@@ -67,6 +68,10 @@ public class Player : MonoBehaviour
 	public float deathDestroyDelay = 2f;
 
 	bool slamming;
+	/// <summary>
+	/// Thrown up by a bounce and not yet back on the floor, so out of a slam's reach.
+	/// </summary>
+	bool thrown;
 	bool wasDead;
 	Transform homeParent;
 	List<Transform> kidAttachments = new List<Transform>();
@@ -144,7 +149,7 @@ public class Player : MonoBehaviour
 					Tap();
 				}
 			}
-			velocity.x = Mathf.MoveTowards(velocity.x, (targetX - transform.position.x) * followSpeed, followAcceleration * dt);
+			velocity.x = Mathf.MoveTowards(velocity.x, UIManager.isGameOver ? 0f : (targetX - transform.position.x) * followSpeed, followAcceleration * dt);
 		}
 
 		velocity.y -= gravity * dt;
@@ -153,6 +158,7 @@ public class Player : MonoBehaviour
 		if (pos.y <= ground && velocity.y < 0f)
 		{
 			pos.y = ground;
+			thrown = false;
 			transform.position = pos;
 			if (slamming)
 			{
@@ -195,7 +201,9 @@ public class Player : MonoBehaviour
 
 		if (!slamming)
 		{
+			float run = velocity.x;
 			ForceSlam(Vector3.down, transform.position);
+			velocity.x = run;
 		}
 	}
 
@@ -226,7 +234,7 @@ public class Player : MonoBehaviour
 		Vector3 pos = transform.position;
 		foreach (Player p in all.ToArray())
 		{
-			if (p == this || p.dead || !p.enabled)
+			if (p == this || p.dead || !p.enabled || p.thrown)
 			{
 				continue;
 			}
@@ -264,6 +272,7 @@ public class Player : MonoBehaviour
 	public void BouncePlayer(Player source, float force, bool cancelSlam, int points)
 	{
 		velocity.y = throwSpeed * force;
+		thrown = true;
 		if (cancelSlam && slamming)
 		{
 			slamming = false;

@@ -84,11 +84,14 @@ public class RoundTests
 		Vector3 at = hero.transform.position;
 		kid.transform.position = new Vector3(at.x + 0.5f, 0, 0);
 		balloon.position = candy.position = at;
+		Player thrown = Object.Instantiate(kid, kid.transform.position, Quaternion.identity);
+		thrown.BouncePlayer(null, 1f, false, 0);
 		int bounces = UIManager.SessionBounces, coins = UIManager.SessionCoins;
 		game.Run("tap 400 300");
+		Assert.True(hero.velocity.x > 3f);
 		game.Run("wait 0.3");
 
-		Assert.True(kid == null && balloon == null && candy == null);
+		Assert.True(kid == null && balloon == null && candy == null && thrown != null);
 		Assert.True(UIManager.SessionBounces > bounces && UIManager.SessionCoins > coins);
 		Assert.NotEmpty(Object.FindObjectsOfType<DeathEffect>());
 		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "BalloonPop(Clone)");
@@ -410,6 +413,9 @@ public class RoundTests
 		Assert.Equal((1f, 0f), (BouncyCastle.main.deflationAmt, ui.inflationMeter.Value));
 		Assert.True(UIManager.isGameOver && ui.continueUI.activeSelf);
 		Assert.False(Castle("KidSpawnerFront").Spawn());
+		game.Run("click NoThanks");
+		game.Run("wait 3");
+		Assert.True(GameOverScreen.playerHasStopped && Player.mainPlayer.velocity.x == 0f);
 	}
 
 	[Fact]
