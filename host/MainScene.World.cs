@@ -75,6 +75,8 @@ public static partial class MainScene
 			floatingBalloon = WorldBalloon(null, Vector3.zero, popEffect);
 			floatingBalloon.name = "FloatingBalloon";
 			floatingBalloon.Add<Lifetime>().lifetime = 10f;
+			// Spawned with a kid, it goes along with that kid.
+			floatingBalloon.Add<Attachment>();
 
 			// A ground wave rolls across the castle and bounces everyone on the floor in its way.
 			groundWave = Kit.Obj("GroundWave");

@@ -169,7 +169,7 @@ public class RoundTests
 		Assert.Empty(front.additionalPrefabs);
 		Assert.Equal((3, "KidBig"), (front.maxEntities, front.prefabs[1].name));
 
-		// Attachments come from round 2, one at a time, at the kid.
+		// Attachments come from round 2, one at a time, tied to the kid.
 		front.attachmentChance = 1f;
 		front.Spawn();
 		Assert.DoesNotContain(Object.FindObjectsOfType<SideSlamTarget>(), t => t.name == "FloatingBalloon(Clone)");
@@ -179,6 +179,7 @@ public class RoundTests
 		game.Run("wait 0.1");
 		var balloons = Object.FindObjectsOfType<SideSlamTarget>().Where(t => t.name == "FloatingBalloon(Clone)").ToArray();
 		Assert.Single(balloons);
+		front.spawnedObjects[1].transform.position += Vector3.right * 3;
 		Assert.Equal(front.spawnedObjects[1].transform.position.x, balloons[0].transform.position.x, 1);
 	}
 
