@@ -159,7 +159,7 @@ public class GameOverScreen : MonoBehaviour
 				averageCandy = Mathf.Max(UIManager.SessionCoins, 5 + (int)(averageCandy * 1.5f));
 				
 				// QUESTS
-				if (Quest.CompletedQuest && Quest.main.currentQuest > 1) {
+				if (Quest.CompletedQuest) {
 					if (questText) {
 						questText.text = Quest.main.QuestString();
 					}

@@ -141,6 +141,8 @@ public class GameOverTests
 		game.Run("click Play");
 		game.Run("wait 2");
 		UIManager.AddCoin(40);
+		// Made the last quest, whose completion wraps the list back to quest 1.
+		Quest.main.quests.RemoveRange(2, 3);
 		for (int i = 0; i < 5; i++)
 		{
 			Quest.CheckQuest(Quest.QuestEvent.PopBalloon);
