@@ -233,8 +233,11 @@ public static partial class MainScene
 		}
 
 		GameObject closeCall = Kit.Obj("CloseCall", null, false);
-		ui.closeCallUI = Kit.Clips(closeCall, "Anim:1");
+		ui.closeCallUI = Kit.Clips(closeCall);
+		ui.closeCallUI.clip = Kit.Clip("Anim:1");
 		ui.closeCallUI.playAutomatically = false;
+		// The text goes when its "Anim" ends.
+		closeCall.Add<DestroyAfterAnimation>().disable = true;
 		Kit.Obj("Text", closeCall.transform).Add<TextMesh>();
 		Kit.Particles("Sparks", closeCall.transform, 0.5f);
 	}

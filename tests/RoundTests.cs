@@ -393,7 +393,7 @@ public class RoundTests
 		Assert.Equal(1, Quest.CurrentProgress);
 
 		game.Run("wait 4");
-		Assert.True(charger.position.x > wall + 5);
+		Assert.True(charger.position.x > wall + 5 && !UIManager.main.closeCallUI.gameObject.activeSelf);
 		int bounces = UIManager.SessionBounces;
 		hero.velocity = Vector3.zero;
 		game.Run("wait 12");
