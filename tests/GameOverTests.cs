@@ -94,7 +94,7 @@ public class GameOverTests
 
 		// Play again: a longer run with candy and bounces, past 35 m and the best distance.
 		game.Run("click PlayAgain");
-		game.Run("wait 10");
+		game.Run("wait 12");
 		UIManager.AddCoin(10);
 		UIManager.main.sessionBounces = 10;
 		Assert.Equal(200, UIManager.Coins);
@@ -130,6 +130,8 @@ public class GameOverTests
 		game.Run("click Play");
 		game.Run("wait 2");
 		UIManager.AddCoin(40);
+		// Made the last quest, whose completion wraps the list back to quest 1.
+		Quest.main.quests.RemoveRange(2, 3);
 		for (int i = 0; i < 5; i++)
 		{
 			Quest.CheckQuest(Quest.QuestEvent.PopBalloon);

@@ -9,12 +9,13 @@ using Object = UnityEngine.Object;
 
 public class RoundTests
 {
-	/// <summary>Past the tutorial, Play pressed; Random seeded so a run repeats.</summary>
+	/// <summary>Past the tutorial, Play pressed and the slow-motion entrance over; Random seeded so a run repeats.</summary>
 	static Commands Play(params (string, object)[] saved)
 	{
 		UnityEngine.Random.InitState(7);
 		Commands game = Fresh.Launch(saved.Concat(new (string, object)[] { ("shownIntro", 1), ("doneTutorial", 1) }).ToArray());
 		game.Run("click Play");
+		game.Run("wait 3.5");
 		return game;
 	}
 
@@ -52,6 +53,7 @@ public class RoundTests
 		Vector3 spot = ui.currentCharNode.position;
 		Assert.Null(Player.mainPlayer);
 		game.Run("click Play");
+		Assert.True(ui.maleHeroAppearUI.activeSelf && ui.slowMoTime > 3f);
 
 		Player hero = Player.mainPlayer;
 		Assert.Same(ui.gameRoot.transform, hero.transform.parent);
@@ -82,11 +84,14 @@ public class RoundTests
 		Vector3 at = hero.transform.position;
 		kid.transform.position = new Vector3(at.x + 0.5f, 0, 0);
 		balloon.position = candy.position = at;
+		Player thrown = Object.Instantiate(kid, kid.transform.position, Quaternion.identity);
+		thrown.BouncePlayer(null, 1f, false, 0);
 		int bounces = UIManager.SessionBounces, coins = UIManager.SessionCoins;
 		game.Run("tap 400 300");
+		Assert.True(hero.velocity.x > 3f);
 		game.Run("wait 0.3");
 
-		Assert.True(kid == null && balloon == null && candy == null);
+		Assert.True(kid == null && balloon == null && candy == null && thrown != null);
 		Assert.True(UIManager.SessionBounces > bounces && UIManager.SessionCoins > coins);
 		Assert.NotEmpty(Object.FindObjectsOfType<DeathEffect>());
 		Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "BalloonPop(Clone)");
@@ -100,7 +105,7 @@ public class RoundTests
 	{
 		Commands game = Play();
 		Player hero = Player.mainPlayer;
-		List<LevelSegment> made = new List<LevelSegment>();
+		List<LevelSegment> made = new List<LevelSegment>(Level.currentSegments);
 		for (int i = 0; i < 240; i++)
 		{
 			if (i == 30)
@@ -164,7 +169,7 @@ public class RoundTests
 		Assert.Empty(front.additionalPrefabs);
 		Assert.Equal((3, "KidBig"), (front.maxEntities, front.prefabs[1].name));
 
-		// Attachments come from round 2, one at a time, at the kid.
+		// Attachments come from round 2, one at a time, tied to the kid.
 		front.attachmentChance = 1f;
 		front.Spawn();
 		Assert.DoesNotContain(Object.FindObjectsOfType<SideSlamTarget>(), t => t.name == "FloatingBalloon(Clone)");
@@ -174,6 +179,7 @@ public class RoundTests
 		game.Run("wait 0.1");
 		var balloons = Object.FindObjectsOfType<SideSlamTarget>().Where(t => t.name == "FloatingBalloon(Clone)").ToArray();
 		Assert.Single(balloons);
+		front.spawnedObjects[1].transform.position += Vector3.right * 3;
 		Assert.Equal(front.spawnedObjects[1].transform.position.x, balloons[0].transform.position.x, 1);
 	}
 
@@ -257,13 +263,13 @@ public class RoundTests
 		Commands game = Play();
 		Hold();
 		UIManager ui = UIManager.main;
-		float start = Time.time;
+		float start = Time.time - UIManager.SessionTime;
 		Assert.Equal(1, UIManager.RoundNumber);
 		Assert.Equal(0f, ui.roundProgressUI.fillAmount);
 		Assert.True(Castle("KidSpawnerFront").isActiveAndEnabled && Castle("GroundWaveSpawner").isActiveAndEnabled);
 		Assert.False(Castle("BalloonSpawner").isActiveAndEnabled);
 		game.Run("wait 12.5");
-		Assert.Equal(10.5f / 23f, ui.roundProgressUI.fillAmount, 2);
+		Assert.Equal(UIManager.SessionTime / 23f - 2f / 25f, ui.roundProgressUI.fillAmount, 2);
 		var starts = new List<(int round, float time, float fillBefore, bool checkpoint)>();
 		while (UIManager.RoundNumber < 4)
 		{
@@ -387,7 +393,7 @@ public class RoundTests
 		Assert.Equal(1, Quest.CurrentProgress);
 
 		game.Run("wait 4");
-		Assert.True(charger.position.x > wall + 5);
+		Assert.True(charger.position.x > wall + 5 && !UIManager.main.closeCallUI.gameObject.activeSelf);
 		int bounces = UIManager.SessionBounces;
 		hero.velocity = Vector3.zero;
 		game.Run("wait 12");
@@ -408,6 +414,9 @@ public class RoundTests
 		Assert.Equal((1f, 0f), (BouncyCastle.main.deflationAmt, ui.inflationMeter.Value));
 		Assert.True(UIManager.isGameOver && ui.continueUI.activeSelf);
 		Assert.False(Castle("KidSpawnerFront").Spawn());
+		game.Run("click NoThanks");
+		game.Run("wait 3");
+		Assert.True(GameOverScreen.playerHasStopped && Player.mainPlayer.velocity.x == 0f);
 	}
 
 	[Fact]
@@ -444,7 +453,7 @@ public class RoundTests
 		UIManager ui = UIManager.main;
 		game.Run("click Play");
 		Assert.Null(Player.mainPlayer);
-		game.Run("wait 0.3");
+		game.Run("wait 3.5");
 		Player hero = Player.mainPlayer;
 		Assert.True(ui.gameRoot.GetComponent<Tutorial>().enabled && !Tutorial.finished);
 		Assert.False(ui.questUI.gameObject.activeSelf || ui.bestDistanceLine.activeSelf || !ui.tapUI.gameObject.activeSelf);
