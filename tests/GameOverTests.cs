@@ -79,7 +79,7 @@ public class GameOverTests
 		Commands game = Launch(("shownIntro", 1), ("numCoins", 200), ("highScore", 40), ("lifetimeCandy", 995), ("lifetimeKidBounces", 95));
 		// A short tutorial run: the continue screen runs out into the game over.
 		game.Run("click Play");
-		game.Run("wait 2");
+		game.Run("wait 4");
 		int caught = (int)(Player.mainPlayer.transform.position.x - UIManager.main.referenceDistance);
 		UIManager.GameOver("Deflation");
 		game.Run("wait 6.5");
