@@ -381,7 +381,6 @@ public static partial class MainScene
 		creature.duration = 2f;
 		creature.chargeFrequency = 5f;
 		creature.jumpRadius = 4.5f;
-		creature.bounceDistance = 1.5f;
 		creature.destroyOnCompletion = false;
 		creature.bounceAIs = false;
 		creature.anim = anim;
