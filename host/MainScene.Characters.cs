@@ -342,7 +342,8 @@ public static partial class MainScene
 		thumbnail.Add<MomentsRawImage>();
 		thumbnail.Add<Button>().onClick.AddListener(ui.ShowShareWindow);
 
-		Kit.Button("PlayAgain", t, screen.PlayPressed);
+		// The double-candy offer covers Play Again until it is taken or closed.
+		animator.ShowWhile("!doubleCandy", Kit.Button("PlayAgain", t, screen.PlayPressed).gameObject);
 	}
 
 	// Two candy effects, each candy that lands adding to the total; the second (for large amounts,

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Animator: states the host adds, each with a length and events; the
 // current state plays for its length (times speed, scaled or unscaled time by updateMode) and holds there.
-// Bool parameters show the objects the host binds to them (ShowWhile), and played states theirs (ShowIn).
+// Bool parameters show the objects the host binds to them (ShowWhile; "!name" hides them), and played states theirs (ShowIn).
 // A MonoBehaviour here (a Behaviour in the engine) so that it hears OnEnable (back to the default state) and
 // OnDisable (parameters reset).
 using System.Collections.Generic;
@@ -108,9 +108,9 @@ namespace UnityEngine
 			}
 			foreach (KeyValuePair<string, GameObject> shown in shownWhile)
 			{
-				if (shown.Key == name && shown.Value != null)
+				if (shown.Key.TrimStart('!') == name && shown.Value != null)
 				{
-					shown.Value.SetActive(value);
+					shown.Value.SetActive(value != shown.Key.StartsWith("!"));
 				}
 			}
 		}
