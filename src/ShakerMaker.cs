@@ -185,7 +185,7 @@ class ShakerMaker : MonoBehaviour
 
         var path = System.IO.Path.Combine(Application.persistentDataPath, filename);
         System.IO.File.WriteAllBytes(path, bytes);
-        Share.ShareImage("Bounce House Replay", "Bounce House Replay", XUtils.Translate("How far can you bounce?!") + " \n#bouncehouse  game-site.example", path, "png");
+        ShareWindow.DoShare(path, "png");
     }
 
     public void OpenNewGoodieBag()

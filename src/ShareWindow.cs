@@ -14,7 +14,7 @@ public class ShareWindow : MonoBehaviour
 			processingOverlay.fillAmount = Mathf.Clamp01(1-UIManager.main.gifRecorder.Progress/100);
 			if(UIManager.main.gifRecorder.Finished) {
 				processingOverlay.gameObject.SetActive(false);
-				DoShare();
+				DoShare(UIManager.main.gifRecorder.LastFile, "gif");
 			}
 		}
 	}
@@ -27,16 +27,16 @@ public class ShareWindow : MonoBehaviour
 		if(!UIManager.main.gifRecorder.Finished) {
 			processingOverlay.gameObject.SetActive(true);
 		} else {
-			DoShare();
+			DoShare(UIManager.main.gifRecorder.LastFile, "gif");
 		}
 	}
 
-	void DoShare()
+	public static void DoShare(string file, string type)
 	{
 		Share.ShareImage("Bounce House Replay", 
 						"Bounce House Replay", 
 						XUtils.Translate("How far can you bounce?!") + " \n#bouncehouse  game-site.example",
-						UIManager.main.gifRecorder.LastFile, 
-						"gif");
+						file, 
+						type);
 	}
 }
