@@ -59,9 +59,8 @@ public class CandyReward : MonoBehaviour
 	private void Start()
 	{
 		this.Init();
-		// Splits the candy evenly across the particle systems; an empty pfx list divides by zero
-		// here.
-		int num = this.totalCandy / this.pfx.Count;
+		// Splits the candy evenly across the particle systems; a reward with none emits nothing.
+		int num = (this.pfx.Count > 0) ? (this.totalCandy / this.pfx.Count) : 0;
 		this.startTime = Time.time;
 		if (this.text)
 		{

@@ -1126,9 +1126,7 @@ public class CharacterSelection : MonoBehaviour
             }
             if(scrollMomentum == 0)
             {
-                // This clamp goes up to characters.Count, not Count - 1, so after an overscroll
-                // the snap target can be one slot beyond the last character.
-                int nearestChar = (int)Mathf.Clamp((-scrollPos + spacing*0.5f)/spacing, 0, characters.Count);
+                int nearestChar = (int)Mathf.Clamp((-scrollPos + spacing*0.5f)/spacing, 0, characters.Count - 1);
                 float target = -nearestChar * spacing;
                 scrollPos = Mathf.Lerp(scrollPos, target, Time.deltaTime * 3);
                 scrollPos = Mathf.MoveTowards(scrollPos, target, Time.deltaTime);

@@ -253,6 +253,7 @@ public class Config
 		string text = string.Empty;
 		try
 		{
+			if (File.Exists("config.txt"))
 			using (StreamReader streamReader = File.OpenText("config.txt"))
 			{
 				while (!streamReader.EndOfStream)
@@ -354,10 +355,7 @@ public class Config
 			return Config.StringToVector3(this.value);
 		}
 
-		/// <summary>
-		/// Parses four components, but the Vector3 return type drops w.
-		/// </summary>
-		public Vector3 AsVector4()
+		public Vector4 AsVector4()
 		{
 			return Config.StringToVector4(this.value);
 		}

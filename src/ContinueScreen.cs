@@ -18,9 +18,8 @@ public class ContinueScreen : MonoBehaviour
 	private void Start()
 	{
 		continueButton.gameObject.SetActive(Advert.AdvertReady);
-		// Continuing costs 50 coins, but the button appears only above 50, so exactly 50 is not
-		// enough.
-		payButton.gameObject.SetActive(UIManager.Coins > 50);
+		// Continuing costs 50 coins.
+		payButton.gameObject.SetActive(UIManager.Coins >= 50);
 		
 		if (!payButton.gameObject.activeSelf && !continueButton.gameObject.activeSelf) {
 			print("No Ad Ready, not enough coins");
@@ -66,9 +65,9 @@ public class ContinueScreen : MonoBehaviour
 	}
 	
 	public void PayCoins() {
-		// The same above-50 check as the button guards against the coin count changing while the
-		// screen is open.
-		if (UIManager.Coins > 50) {
+		// The same check as the button guards against the coin count changing while the screen
+		// is open.
+		if (UIManager.Coins >= 50) {
 			UIManager.AddCoin(-50, true);
 			
 			UIManager.HideContinueScreen();

@@ -83,6 +83,8 @@ public class GameObjectPool
 	{
 		if (GameObjectPool.gameObjectPool.ContainsKey(prefab))
 		{
+			// A member destroyed with its parent (a retired level segment) leaves the pool.
+			GameObjectPool.gameObjectPool[prefab].RemoveAll((GameObject o) => o == null);
 			foreach (GameObject gameObject in GameObjectPool.gameObjectPool[prefab])
 			{
 				// The first inactive object is returned already active; the search is linear in

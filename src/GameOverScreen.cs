@@ -100,7 +100,7 @@ public class GameOverScreen : MonoBehaviour
 		#region Shaker Maker / Goodie Bag ui
 		// With enough coins the goodie bag is shown directly; otherwise a progress bar toward its
 		// cost takes up a slide-in slot.
-		if (UIManager.Coins > ShakerMaker.cost) {
+		if (UIManager.Coins >= ShakerMaker.cost) {
 			foreach (var goodieBagNode in goodieBagNodes) {
 				goodieBagNode.SetActive(true);
 			}
@@ -335,7 +335,7 @@ public class GameOverScreen : MonoBehaviour
 
 		// update the progress bar
 		if (goodieBagProgress && goodieBagProgress.targetCount < UIManager.Coins) {
-			if (goodieBagProgress.targetCount <= ShakerMaker.cost && UIManager.Coins > ShakerMaker.cost && goodieBagProgress.gameObject.activeInHierarchy) {
+			if (goodieBagProgress.targetCount <= ShakerMaker.cost && UIManager.Coins >= ShakerMaker.cost && goodieBagProgress.gameObject.activeInHierarchy) {
 				UnlockShakerMaker();
 			}
 			goodieBagProgress.targetCount = UIManager.Coins;

@@ -51,7 +51,7 @@ public class LevelGenerator : MonoBehaviour {
 			// right edge.
 			if(currentSegments[0] == null || Player.mainPlayer.transform.position.x > currentSegments[0].destructionX) {
 				if(currentSegments[0] != null)
-					currentSegments[0].gameObject.SetActive (false);
+					Destroy(currentSegments[0].gameObject);
 				currentSegments.RemoveAt(0);	
 			}
 		}

@@ -38,7 +38,7 @@ public class MaintainRotation : MonoBehaviour
 		if (this.lockHeight)
 		{
 			base.transform.position = new Vector3(base.transform.position.x, this.height, base.transform.position.z);
-			if (this.scaleFactor > 0f)
+			if (this.scaleFactor > 0f && base.transform.parent)
 			{
 				// The parent's height above the locked plane drives growth and fading, e.g. a gap
 				// of 5 with factor 0.1 gives 1.5x scale and half alpha.

@@ -44,8 +44,8 @@ class ShakerMaker : MonoBehaviour
 
     public void Feed()
     {
-        // Requires strictly more than cost, so a balance exactly equal to cost cannot feed.
-        if (UIManager.Coins > cost)
+        // Requires a balance of at least cost.
+        if (UIManager.Coins >= cost)
         {
             shakerMakerAnim.Play("FeedCandy");
 
@@ -180,6 +180,7 @@ class ShakerMaker : MonoBehaviour
         yield return 0;
 
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
         // The data is PNG even though the name ends in .jpg; each share overwrites the same file.
         string filename = "screenshot.jpg";
 

@@ -32,13 +32,12 @@ class Shockwave : MonoBehaviour {
 		velocity = transform.rotation * velocity;
 		lastPos = transform.position;
 
-		// A one-shot wave runs at once for its full duration. A repeating charger first waits
-		// initialDelay, and its first charge also starts no sooner than initialDelay plus
-		// chargeFrequency.
+		// A one-shot wave runs at once for its full duration. A repeating charger waits idle, and
+		// its first charge starts after initialDelay plus chargeFrequency.
 		if( destroyOnCompletion ){
 			timeRemaining = duration;
 		}else{
-			timeRemaining = initialDelay;
+			timeRemaining = 0;
 			lastChargeTime = Time.time + initialDelay;
 		}
 	}
@@ -128,10 +127,6 @@ class Shockwave : MonoBehaviour {
 							}
 						}
 					}
-
-					// lastPos is only updated inside the player loop, so with no eligible player
-					// the swept span covers every frame since the last update.
-					lastPos = transform.position;
 				}else if( !p.dead ){
 					// A lunge starts only for a living player within jumpRadius, in front of the motion
 					// (negative dot) and within 65 degrees of the heading.
@@ -145,10 +140,9 @@ class Shockwave : MonoBehaviour {
 						jumpVelocity = new Vector3(0,12.5f,0);
 					}
 
-					// Any player within bounceDistance after a lunge is caught. The catch uses
-					// jumpTarget, which is the last player to start a lunge. It may not be the
-					// nearest one.
+					// Any player within bounceDistance after a lunge is caught.
 					if( jumpTarget != null && Vector3.Distance(transform.position, p.transform.position) < bounceDistance ){
+						jumpTarget = p;
 						jumpTarget.dead = true;
 						jumpTarget.motionEnabled = false;
 						jumpTarget.Reset();
@@ -163,6 +157,7 @@ class Shockwave : MonoBehaviour {
 					}
 				}
 			}
+			lastPos = transform.position;
 		}else{
 			if(glow){
 				// amt rises from 0 to 1 over the wait. Above 0.9 the alpha is multiplied by a fast

@@ -39,7 +39,7 @@ public class Spawner : MonoBehaviour {
 	public bool subObject = true;
 	float unlockSkipTime = 0;
 	public float activationChance = 1.0f;
-	static Vector3 lastEnergyDrinkSpawn = Vector3.zero;
+	static Spawner lastEnergyDrinkSpawn;
 	public GameObject initialTutorialSpawn;
 	GameObject currentAttachemnt;
 	public bool fillOnStart;
@@ -64,13 +64,13 @@ public class Spawner : MonoBehaviour {
 		}
 
 		if( energyDrink ){
-			// Energy-drink spawners within 40 units of the last one that stayed active switch
-			// themselves off, which keeps drinks spread out.
-			if(Vector3.Distance( lastEnergyDrinkSpawn, transform.position ) < 40){
+			// Energy-drink spawners within 40 units of the last one that stayed active, while it is
+			// still there, switch themselves off, which keeps drinks spread out.
+			if(lastEnergyDrinkSpawn && Vector3.Distance( lastEnergyDrinkSpawn.transform.position, transform.position ) < 40){
 				gameObject.SetActive(false);
 				return;
 			}
-			lastEnergyDrinkSpawn = transform.position;
+			lastEnergyDrinkSpawn = this;
 		}
 
 		if( !UIManager.TutorialEnabled ){
@@ -268,7 +268,7 @@ public class Spawner : MonoBehaviour {
 	}
 
 	void Update() {
-		if( spawnOnStartOnly ){
+		if( spawnOnStartOnly && delaySpawnTime <= 0 ){
 			return;
 		}
 		if( preventionSpawner != null && preventionSpawner.SpawnedObjectCount > 0){

@@ -57,9 +57,9 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C1_WithOnlyFiftyCandyAWatchedAdContinues()
+	public void C1_WithTooFewCandyAWatchedAdContinues()
 	{
-		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 50));
+		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 49));
 		game.Run("click Play");
 		game.Run("wait 2");
 		UIManager.GameOver("Deflation");
@@ -69,7 +69,7 @@ public class GameOverTests
 		Assert.Equal(1, Logged("Advertisement rewardedVideo finished"));
 		Assert.False(UIManager.main.continueUI.activeSelf);
 		Assert.False(UIManager.isGameOver);
-		Assert.Equal(50, UIManager.Coins);
+		Assert.Equal(49, UIManager.Coins);
 		Assert.Equal(1, Logged("Analytics event Continue: type=2"));
 	}
 
@@ -160,6 +160,12 @@ public class GameOverTests
 		game.Run("click WatchAdDoubleGift");
 		game.Run("wait 1.5");
 		Assert.Equal(1740, UIManager.Coins);
+		// A reward with only its text, no candy effect, still shows its amount.
+		CandyReward textOnly = UnityEngine.Object.Instantiate(UIManager.main.freeDoubleDailyGift);
+		textOnly.pfx.Clear();
+		textOnly.gameObject.SetActive(true);
+		Engine.Frame();
+		Assert.StartsWith("+", textOnly.text.text);
 
 		game.Run("click PlayAgain");
 		game.Run("wait 1");

@@ -106,6 +106,7 @@ public class RoundTests
 		Commands game = Play();
 		Player hero = Player.mainPlayer;
 		List<LevelSegment> made = new List<LevelSegment>(Level.currentSegments);
+		var names = made.Select(s => s.name.Replace("(Clone)", "")).ToList();
 		for (int i = 0; i < 240; i++)
 		{
 			if (i == 30)
@@ -118,6 +119,7 @@ public class RoundTests
 			if (!made.Contains(last))
 			{
 				made.Add(last);
+				names.Add(last.name.Replace("(Clone)", ""));
 			}
 		}
 
@@ -130,11 +132,10 @@ public class RoundTests
 		}
 		foreach (LevelSegment s in made)
 		{
-			Assert.Equal(x < s.bounds.max.x + 20, s.gameObject.activeSelf);
-			Assert.Equal(s.gameObject.activeSelf, Level.currentSegments.Contains(s));
+			Assert.Equal(x < s.bounds.max.x + 20, s != null);
+			Assert.Equal(s != null, Level.currentSegments.Contains(s));
 		}
-		var names = made.Select(s => s.name.Replace("(Clone)", "")).ToList();
-		var rewards = made.Where(s => s.name.StartsWith("Reward")).Select(s => s.bounds.min.x).ToList();
+		var rewards = made.Where((s, i) => names[i].StartsWith("Reward")).Select(s => s.bounds.min.x).ToList();
 		Assert.Equal(2, rewards.Count);
 		Assert.InRange(rewards[0], 200, 220);
 		Assert.InRange(rewards[1], 400, 420);
@@ -246,11 +247,11 @@ public class RoundTests
 		Assert.Same(pooled, pool2.GetComponentInChildren<Player>());
 		Assert.False(pooled.dead);
 
-		// Drinks keep 40 apart, and none comes during energy mode.
-		Spawner[] drinks = new[] { Segment("EnergyDrink", 100), Segment("EnergyDrink", 120), Segment("EnergyDrink", 150) }.Select(s => s.GetComponentInChildren<Spawner>(true)).ToArray();
+		// Drinks keep 40 apart, and none comes during energy mode; the first may stand anywhere.
+		Spawner[] drinks = new[] { Segment("EnergyDrink", -10), Segment("EnergyDrink", 100), Segment("EnergyDrink", 120), Segment("EnergyDrink", 150) }.Select(s => s.GetComponentInChildren<Spawner>(true)).ToArray();
 		game.Run("wait 0.1");
-		Assert.Equal(new[] { true, false, true }, drinks.Select(d => d.gameObject.activeSelf));
-		Assert.Equal(1, drinks[0].SpawnedObjectCount);
+		Assert.Equal(new[] { true, true, false, true }, drinks.Select(d => d.gameObject.activeSelf));
+		Assert.Equal(1, drinks[1].SpawnedObjectCount);
 		Player.mainPlayer.energyMode = 5f;
 		Spawner late = Segment("EnergyDrink", 300).GetComponentInChildren<Spawner>();
 		game.Run("wait 0.1");
@@ -370,7 +371,12 @@ public class RoundTests
 		Commands game = Play();
 		game.Run("wait 1");
 		Player hero = Hold(2f);
+		// A charger given a start delay waits it out where it stands.
+		Level.tiers.Last().segments.First(s => s.name == "Charger").GetComponentInChildren<Shockwave>().initialDelay = 1f;
 		GameObject seg = Segment("Charger", hero.transform.position.x + 4);
+		Vector3 start = seg.transform.Find("Charger").position;
+		game.Run("wait 1");
+		Assert.Equal(start, seg.transform.Find("Charger").position);
 		game.Run("wait 7");
 		Assert.True(hero.dead && UIManager.isGameOver && UIManager.main.continueUI.activeSelf);
 		Assert.Same(seg.transform.Find("Charger/TackleNode"), hero.transform.parent);
@@ -399,6 +405,14 @@ public class RoundTests
 		game.Run("wait 12");
 		Assert.Equal(hero.throwSpeed, hero.velocity.y);
 		Assert.Equal(bounces, UIManager.SessionBounces);
+
+		// A wave sweeps the same span for every player on the floor, not only the first it checks.
+		Vector3 at = hero.transform.position + Vector3.right * 20;
+		Player kid = Object.Instantiate(Castle("KidSpawnerBack").prefabs[0], at + Vector3.right * 1.4f, Quaternion.identity).GetComponent<Player>();
+		kid.motionEnabled = false;
+		Object.Instantiate(Castle("GroundWaveSpawner").prefabs[0], at, Quaternion.identity);
+		Engine.Frame();
+		Assert.Equal(kid.throwSpeed, kid.velocity.y);
 	}
 
 	[Fact]

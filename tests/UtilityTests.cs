@@ -25,6 +25,7 @@ public class UtilityTests
 		Assert.Equal(new Rect(1, 2, 3, 4), Config.GetConfigValue("area").AsRect());
 		Assert.Equal(new[] { "a", "b" }, Config.GetConfigValue("names").AsList());
 		Assert.Equal("7", Config.GetConfigValue("missing", 7).AsString());
+		Assert.Equal(4f, Config.GetConfigValue("quad", "(1, 2, 3, 4)").AsVector4().w);
 
 		// The reload key comes from the file; pressing it reloads.
 		File.WriteAllText("config.txt", "# tuning\nspeed=4\nhotkeyReloadConfig=F5\n");
@@ -35,7 +36,11 @@ public class UtilityTests
 
 		Config.GetConfigValue("speed").value = "9";
 		Config.SaveConfig();
-		Assert.Equal(new[] { "# tuning", "speed=9", "hotkeyReloadConfig=F5", "lives=3", "on=true", "pos=(1, 2, 3)", "tint=#FF8000", "area=(x:1, y:2, width:3, height:4)", "names=a,b", "missing=7" }, File.ReadAllText(Path.Combine(folder, "config.txt")).Split("\r\n", System.StringSplitOptions.RemoveEmptyEntries));
+		Assert.Equal(new[] { "# tuning", "speed=9", "hotkeyReloadConfig=F5", "lives=3", "on=true", "pos=(1, 2, 3)", "tint=#FF8000", "area=(x:1, y:2, width:3, height:4)", "names=a,b", "missing=7", "quad=(1, 2, 3, 4)" }, File.ReadAllText(Path.Combine(folder, "config.txt")).Split("\r\n", System.StringSplitOptions.RemoveEmptyEntries));
+		// With no file yet, every value is written.
+		File.Delete("config.txt");
+		Config.SaveConfig();
+		Assert.Equal(10, File.ReadAllLines("config.txt").Length);
 	}
 
 	[Fact]
