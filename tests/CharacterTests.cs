@@ -17,7 +17,7 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void D1_CarouselMovesByTapAndDragLockedCharacterStaysUnpaidAndBackRestores()
+	public void CarouselMovesByTapAndDragLockedCharacterStaysUnpaidAndBackRestores()
 	{
 		Commands game = OpenCharacters();
 		Assert.Equal("Jack", Text("CharName"));
@@ -55,7 +55,7 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void D1_EscapeClosesOnlyOnAnOwnedCharacterAndDoneSavesCharacterHatAndGender()
+	public void EscapeClosesOnlyOnAnOwnedCharacterAndDoneSavesCharacterHatAndGender()
 	{
 		Commands game = OpenCharacters();
 		game.Run("click Future");
@@ -96,7 +96,7 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void D2_GoodieBagSpendsCandyAndItsPinataUnlocksACharacterToPlayWith()
+	public void GoodieBagSpendsCandyAndItsPinataUnlocksACharacterToPlayWith()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 2100));
 		game.Run("click Play");
@@ -149,7 +149,7 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void D3_UnlocksCountPerCharacterAndOnceInTotalAndAPaidPurchaseShowsTheEffects()
+	public void UnlocksCountPerCharacterAndOnceInTotalAndAPaidPurchaseShowsTheEffects()
 	{
 		Commands game = OpenCharacters();
 		game.Run("click CharSelectBack");

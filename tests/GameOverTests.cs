@@ -27,7 +27,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C1_ContinueCountsDownAndFiftyCandyRevivesTheHeroOncePerRun()
+	public void ContinueCountsDownAndFiftyCandyRevivesTheHeroOncePerRun()
 	{
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 200));
 		game.Run("click Play");
@@ -57,7 +57,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C1_WithTooFewCandyAWatchedAdContinues()
+	public void WithTooFewCandyAWatchedAdContinues()
 	{
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 49));
 		game.Run("click Play");
@@ -74,7 +74,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C2_GameOverScoresTheRunRevealsAchievementsAndBanksTheSessionCandy()
+	public void GameOverScoresTheRunRevealsAchievementsAndBanksTheSessionCandy()
 	{
 		Commands game = Launch(("shownIntro", 1), ("numCoins", 200), ("highScore", 40), ("lifetimeCandy", 995), ("lifetimeKidBounces", 95));
 		// A short tutorial run: the continue screen runs out into the game over.
@@ -124,7 +124,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C3_GameOverScreenPaysTheQuestDoublesCandyThroughAnAdGivesTheDailyGiftAndPlaysAgain()
+	public void GameOverScreenPaysTheQuestDoublesCandyThroughAnAdGivesTheDailyGiftAndPlaysAgain()
 	{
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 1500));
 		game.Run("click Play");
@@ -177,7 +177,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C3_SlideInsShowBagProgressTheRatePromptOnceThenATipOrTheTimers()
+	public void SlideInsShowBagProgressTheRatePromptOnceThenATipOrTheTimers()
 	{
 		string later = (DateTime.Now + TimeSpan.FromHours(2)).ToBinary().ToString();
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 985), ("nextGiftTime", later));
@@ -208,7 +208,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C3_InterstitialOnTheFourthAndTenthPlaysAtMostEveryThreeMinutes()
+	public void InterstitialOnTheFourthAndTenthPlaysAtMostEveryThreeMinutes()
 	{
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1));
 		// The game has been open for more than three minutes.
@@ -237,7 +237,7 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void C4_ReplayGifLoopsItsFramesAndIsSharedOnceSavedWithThumbnails()
+	public void ReplayGifLoopsItsFramesAndIsSharedOnceSavedWithThumbnails()
 	{
 		Commands game = Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Play");

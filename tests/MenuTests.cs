@@ -22,7 +22,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A1_LaunchRestoresWhatWasSavedAndTheFirstLaunchShowsTheGenderScreen()
+	public void LaunchRestoresWhatWasSavedAndTheFirstLaunchShowsTheGenderScreen()
 	{
 		Fresh.Launch();
 		UIManager ui = UIManager.main;
@@ -56,7 +56,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A2_GenderChoicePlaysTheIntroATapStartsTheTutorialRoundAndTheChoiceIsSaved()
+	public void GenderChoicePlaysTheIntroATapStartsTheTutorialRoundAndTheChoiceIsSaved()
 	{
 		Commands game = Fresh.Launch();
 		string folder = Application.persistentDataPath;
@@ -97,7 +97,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A3_SettingsTogglesReachGameManagerAndAreSaved()
+	public void SettingsTogglesReachGameManagerAndAreSaved()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1));
 		string folder = Application.persistentDataPath;
@@ -134,7 +134,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A4_LanguagePickerListsEachLanguageByItsOwnNameAndChangesTheTexts()
+	public void LanguagePickerListsEachLanguageByItsOwnNameAndChangesTheTexts()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Settings");
@@ -172,7 +172,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A5_StoreShowsThePriceRefusesAnUnpaidRemoveAdsAndRestoreShowsItsDialog()
+	public void StoreShowsThePriceRefusesAnUnpaidRemoveAdsAndRestoreShowsItsDialog()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1));
 		game.Run("click Settings");
@@ -209,7 +209,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void A6_RateReportABugLeaderboardAchievementsAndSignIn()
+	public void RateReportABugLeaderboardAchievementsAndSignIn()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1));
 		Assert.True(Social.localUser.authenticated);

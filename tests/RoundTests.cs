@@ -1,4 +1,3 @@
-// Group B: a round, from the start (design.md "The jobs").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +45,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B1_PlayStartsARoundWithTheHeroSlammingInFromThePreviewSpotAndRecording()
+	public void PlayStartsARoundWithTheHeroSlammingInFromThePreviewSpotAndRecording()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1), ("numCoins", 40));
 		UIManager ui = UIManager.main;
@@ -72,7 +71,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B2_ATapSlamsTheHeroOntoKidsWithinReachAndTheTargetsOnItsWay()
+	public void ATapSlamsTheHeroOntoKidsWithinReachAndTheTargetsOnItsWay()
 	{
 		Commands game = Play(("CurrentQuest", 2));
 		game.Run("wait 1");
@@ -101,7 +100,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B3_SegmentsAreLaidEndToEndAheadOfTheHeroByTierWithRewardsAndRetiredBehind()
+	public void SegmentsAreLaidEndToEndAheadOfTheHeroByTierWithRewardsAndRetiredBehind()
 	{
 		Commands game = Play();
 		Player hero = Player.mainPlayer;
@@ -150,7 +149,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B4_SpawnersGoInOrderUpToTheirLimitWithEffectsAndAttachmentsFromRoundTwo()
+	public void SpawnersGoInOrderUpToTheirLimitWithEffectsAndAttachmentsFromRoundTwo()
 	{
 		Commands game = Play();
 		Spawner ordered = Castle("KidSpawnerOrdered");
@@ -185,7 +184,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B4_SpawnManagersTakeTurnsAndWaitWhileTheGroundWaveIsOut()
+	public void SpawnManagersTakeTurnsAndWaitWhileTheGroundWaveIsOut()
 	{
 		Commands game = Play();
 		Hold();
@@ -224,7 +223,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B4_WalkOnPooledAndEnergyDrinkSpawnersFollowTheirRules()
+	public void WalkOnPooledAndEnergyDrinkSpawnersFollowTheirRules()
 	{
 		Commands game = Play();
 		Spawner walkOn = Castle("KidSpawnerWalkOn");
@@ -259,7 +258,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B5_WavesNumberTheRoundsFillTheRoundBarAndMarkEveryThirdRound()
+	public void WavesNumberTheRoundsFillTheRoundBarAndMarkEveryThirdRound()
 	{
 		Commands game = Play();
 		Hold();
@@ -294,7 +293,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B6_TheComboCountsBouncesPaysCandyOnEachNewTierAndClearsAfterFourSeconds()
+	public void TheComboCountsBouncesPaysCandyOnEachNewTierAndClearsAfterFourSeconds()
 	{
 		Commands game = Play();
 		ComboEffect combo = UIManager.main.comboEffect;
@@ -317,7 +316,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B7_ThreeEnergyDrinksStartEnergyModeWhichEndsAfterItsDuration()
+	public void ThreeEnergyDrinksStartEnergyModeWhichEndsAfterItsDuration()
 	{
 		Commands game = Play();
 		UIManager ui = UIManager.main;
@@ -345,7 +344,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B8_TheBossTimerBringsTheBossWithARedReversedBarUntilTheBossLeaves()
+	public void TheBossTimerBringsTheBossWithARedReversedBarUntilTheBossLeaves()
 	{
 		Commands game = Play();
 		Hold();
@@ -366,7 +365,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B9_TheChargerCatchesTheHeroInTheAirNamesItsKillerAndEndsTheRound()
+	public void TheChargerCatchesTheHeroInTheAirNamesItsKillerAndEndsTheRound()
 	{
 		Commands game = Play();
 		game.Run("wait 1");
@@ -384,7 +383,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B9_ALungeThatMissesIsACloseCallAndGroundWavesBounceWhoIsOnTheFloor()
+	public void ALungeThatMissesIsACloseCallAndGroundWavesBounceWhoIsOnTheFloor()
 	{
 		Commands game = Play(("CurrentQuest", 4));
 		game.Run("wait 1");
@@ -416,7 +415,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B10_TheCastleDeflatesDuringTheRoundAndEndsItWhenFlat()
+	public void TheCastleDeflatesDuringTheRoundAndEndsItWhenFlat()
 	{
 		Commands game = Play();
 		game.Run("wait 10");
@@ -434,7 +433,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B11_QuestsCountTheirEventSaveMultiPlayProgressAndCoolDownForAnHourWhenDone()
+	public void QuestsCountTheirEventSaveMultiPlayProgressAndCoolDownForAnHourWhenDone()
 	{
 		Assets.SimpleAndroidNotifications.NotificationManager.Scheduled.Clear();
 		Commands game = Play(("CurrentQuest", 3), ("QuestProgress", 7), ("SettingNotificationsDisabled", 0));
@@ -461,7 +460,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B12_TheTutorialStepsOnWithEachSlammedKidThenStartsTheRoundWithItsQuest()
+	public void TheTutorialStepsOnWithEachSlammedKidThenStartsTheRoundWithItsQuest()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1));
 		UIManager ui = UIManager.main;
@@ -495,7 +494,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B13_PauseStopsTheRoundUntilResumedAndSlowMotionEasesBack()
+	public void PauseStopsTheRoundUntilResumedAndSlowMotionEasesBack()
 	{
 		Commands game = Play();
 		game.Run("wait 1");
@@ -531,7 +530,7 @@ public class RoundTests
 	}
 
 	[Fact]
-	public void B14_DistanceFpsAndTheLogShowOnScreenAndTheLogIsKeptInItsFile()
+	public void DistanceFpsAndTheLogShowOnScreenAndTheLogIsKeptInItsFile()
 	{
 		Commands game = Play();
 		game.Run("wait 3");

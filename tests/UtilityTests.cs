@@ -10,7 +10,7 @@ using Xunit;
 public class UtilityTests
 {
 	[Fact]
-	public void E1_ConfigReadsTypedValuesAddsMissingKeysAndRewritesKnownKeysInPlace()
+	public void ConfigReadsTypedValuesAddsMissingKeysAndRewritesKnownKeysInPlace()
 	{
 		string folder = Fresh.Folder();
 		File.WriteAllText("config.txt", "# tuning\nspeed=2.5\nlives=3\non=true\npos=(1, 2, 3)\ntint=#FF8000\narea=(x:1, y:2, width:3, height:4)\nnames=a,b\nhotkeyReloadConfig=F5\n");
@@ -44,7 +44,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E2_PoolReusesInactiveObjectsGrowsWhenAllAreInUseAndClearsWithTheScene()
+	public void PoolReusesInactiveObjectsGrowsWhenAllAreInUseAndClearsWithTheScene()
 	{
 		Fresh.Folder();
 		UnityEngine.SceneManagement.SceneManager.Register("Empty", () => { });
@@ -89,7 +89,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E3_InputHandlerSlamsTheHeroOnPressesButNotOnUiTouchesPinchesOrWhileLatched()
+	public void InputHandlerSlamsTheHeroOnPressesButNotOnUiTouchesPinchesOrWhileLatched()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Play");
@@ -140,7 +140,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_FeedbackIsAppendedToItsFileAndTheFieldComesBackForAnother()
+	public void FeedbackIsAppendedToItsFileAndTheFieldComesBackForAnother()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Settings");
@@ -155,7 +155,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_InTheRoundASplashStaysFadesAndGoesHeadsLookAtTheHeroAndTheCastleLookFollows()
+	public void InTheRoundASplashStaysFadesAndGoesHeadsLookAtTheHeroAndTheCastleLookFollows()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		game.Run("click Play");
@@ -184,7 +184,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_TimedComponentsRemoveOrHideTheirObjectWhenTimeOrAnimationRunsOut()
+	public void TimedComponentsRemoveOrHideTheirObjectWhenTimeOrAnimationRunsOut()
 	{
 		Fresh.Folder();
 		GameObject destroyer = Kit.Obj("Destroyer");
@@ -225,7 +225,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_FollowersKeepTheirPlaceHeightPoseAndFacingAndTrailsHideWhenSlow()
+	public void FollowersKeepTheirPlaceHeightPoseAndFacingAndTrailsHideWhenSlow()
 	{
 		Fresh.Folder();
 		GameObject target = Kit.Obj("Target");
@@ -271,7 +271,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_ShooterWaitsItsIntervalTargetsTriggerOnceAndProgressCountsUpAfterItsDelay()
+	public void ShooterWaitsItsIntervalTargetsTriggerOnceAndProgressCountsUpAfterItsDelay()
 	{
 		Fresh.Folder();
 		GameObject bullet;
@@ -327,7 +327,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E4_IntroAnimationPlaysTheCharactersIntroAndStartsTheGameOnATapAfterIt()
+	public void IntroAnimationPlaysTheCharactersIntroAndStartsTheGameOnATapAfterIt()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1));
 		GameObject root = Kit.Obj("Intro", null, false);
@@ -352,7 +352,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void E5_GiftAndQuestNotificationsFollowTheSettingAndAnUndecidedPlayerIsAsked()
+	public void GiftAndQuestNotificationsFollowTheSettingAndAnUndecidedPlayerIsAsked()
 	{
 		Commands game = Fresh.Launch(("shownIntro", 1), ("doneTutorial", 1), ("introGift", 1), ("CurrentQuest", 4), ("QuestProgress", 2));
 		System.Collections.Generic.List<NotificationParams> scheduled = NotificationManager.Scheduled;
