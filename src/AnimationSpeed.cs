@@ -9,8 +9,8 @@ public class AnimationSpeed : MonoBehaviour
 		// negative leaves the clip at its authored speed.
 		if (this.animationSpeed > 0f && base.GetComponent<Animation>())
 		{
-			Animation component = base.GetComponent<Animation>();
-			component[component.clip.name].speed = this.animationSpeed;
+			Animation anim = base.GetComponent<Animation>();
+			anim[anim.clip.name].speed = this.animationSpeed;
 		}
 	}
 

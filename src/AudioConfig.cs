@@ -9,6 +9,6 @@ public class AudioConfig : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		AudioSource component = base.GetComponent<AudioSource>();
+		base.GetComponent<AudioSource>();
 	}
 }

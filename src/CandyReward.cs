@@ -24,17 +24,17 @@ public class CandyReward : MonoBehaviour
 			{
 				this.totalCandy *= 2;
 			}
-			GameObject gameObject = GameObject.Find("DoubleGiftCountText");
-			if (gameObject)
+			GameObject doubleGiftCountText = GameObject.Find("DoubleGiftCountText");
+			if (doubleGiftCountText)
 			{
 				// Shows the doubled offer, e.g. total 30 with multiplier 1 displays 60.
-				gameObject.GetComponent<UnityEngine.UI.Text>().text = (this.totalCandy * this.candyMultiplier * 2).ToString();
-				CandyReward componentInChildren = gameObject.GetComponentInChildren<CandyReward>(true);
-				if (componentInChildren)
+				doubleGiftCountText.GetComponent<UnityEngine.UI.Text>().text = (this.totalCandy * this.candyMultiplier * 2).ToString();
+				CandyReward doubleGiftReward = doubleGiftCountText.GetComponentInChildren<CandyReward>(true);
+				if (doubleGiftReward)
 				{
 					// The child reward gets a range whose minimum exceeds its maximum, e.g. total
 					// 40 gives (4, 2).
-					componentInChildren.candyRange = new Vector2((float)(this.totalCandy * this.candyMultiplier / 10), (float)(this.totalCandy * this.candyMultiplier / 20));
+					doubleGiftReward.candyRange = new Vector2(this.totalCandy * this.candyMultiplier / 10, this.totalCandy * this.candyMultiplier / 20);
 				}
 			}
 		}
@@ -48,7 +48,7 @@ public class CandyReward : MonoBehaviour
 		if (UIManager.NoAds && this.text && Time.time - this.startTime > 0.5f)
 		{
 			this.lerpAmt += Time.deltaTime * 2f;
-			this.text.text = "+" + (int)Mathf.Lerp((float)(this.totalCandy / 2 * this.candyMultiplier), (float)(this.totalCandy * this.candyMultiplier), Mathf.Clamp01(this.lerpAmt));
+			this.text.text = "+" + (int)Mathf.Lerp(this.totalCandy / 2 * this.candyMultiplier, this.totalCandy * this.candyMultiplier, Mathf.Clamp01(this.lerpAmt));
 			if (this.lerpAmt < 0.8f)
 			{
 				this.text.Bulge(false, 1f);
@@ -60,7 +60,7 @@ public class CandyReward : MonoBehaviour
 	{
 		this.Init();
 		// Splits the candy evenly across the particle systems; a reward with none emits nothing.
-		int num = (this.pfx.Count > 0) ? (this.totalCandy / this.pfx.Count) : 0;
+		int candyPerSystem = (this.pfx.Count > 0) ? (this.totalCandy / this.pfx.Count) : 0;
 		this.startTime = Time.time;
 		if (this.text)
 		{
@@ -83,7 +83,7 @@ public class CandyReward : MonoBehaviour
 				this.text.DoFade();
 			}
 		}
-		int num2 = this.totalCandy;
+		int candyLeft = this.totalCandy;
 		int i = 0;
 		while (i < this.pfx.Count)
 		{
@@ -91,13 +91,13 @@ public class CandyReward : MonoBehaviour
 			// 4.
 			if (i == this.pfx.Count - 1)
 			{
-				this.pfx[i].Emit(num2);
+				this.pfx[i].Emit(candyLeft);
 			}
 			else
 			{
-				this.pfx[i].Emit(num);
+				this.pfx[i].Emit(candyPerSystem);
 			}
-			num2 -= num;
+			candyLeft -= candyPerSystem;
 			i++;
 		}
 	}

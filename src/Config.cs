@@ -35,13 +35,13 @@ public class Config
 			'(',
 			')'
 		});
-		string[] array = rString.Split(new char[]
+		string[] parts = rString.Split(new char[]
 		{
 			','
 		});
-		float x = float.Parse(array[0].Trim());
-		float y = float.Parse(array[1].Trim());
-		float z = float.Parse(array[2].Trim());
+		float x = float.Parse(parts[0].Trim());
+		float y = float.Parse(parts[1].Trim());
+		float z = float.Parse(parts[2].Trim());
 		return new Vector3(x, y, z);
 	}
 
@@ -54,14 +54,14 @@ public class Config
 			'(',
 			')'
 		});
-		string[] array = rString.Split(new char[]
+		string[] parts = rString.Split(new char[]
 		{
 			','
 		});
-		float x = float.Parse(array[0].Trim());
-		float y = float.Parse(array[1].Trim());
-		float z = float.Parse(array[2].Trim());
-		float w = float.Parse(array[3].Trim());
+		float x = float.Parse(parts[0].Trim());
+		float y = float.Parse(parts[1].Trim());
+		float z = float.Parse(parts[2].Trim());
+		float w = float.Parse(parts[3].Trim());
 		return new Vector4(x, y, z, w);
 	}
 
@@ -74,21 +74,21 @@ public class Config
 			'(',
 			')'
 		});
-		string[] array = rString.Split(new char[]
+		string[] parts = rString.Split(new char[]
 		{
 			','
 		});
-		float x = float.Parse(array[0].Trim());
-		float y = float.Parse(array[1].Trim());
-		float z = float.Parse(array[2].Trim());
-		float w = float.Parse(array[3].Trim());
+		float x = float.Parse(parts[0].Trim());
+		float y = float.Parse(parts[1].Trim());
+		float z = float.Parse(parts[2].Trim());
+		float w = float.Parse(parts[3].Trim());
 		return new Quaternion(x, y, z, w);
 	}
 
 	private static Color StringToColor(string rString)
 	{
-		Color black = Color.black;
-		black.a = 1f;
+		Color color = Color.black;
+		color.a = 1f;
 		rString = rString.Trim(new char[]
 		{
 			'\'',
@@ -96,40 +96,40 @@ public class Config
 			'(',
 			')'
 		});
-		string[] array = rString.Split(new char[]
+		string[] parts = rString.Split(new char[]
 		{
 			','
 		});
 		// A comma list sets r, g, b, a in order, with alpha defaulting to 1; a single token is
 		// read as hex.
-		if (array.Length > 1)
+		if (parts.Length > 1)
 		{
-			if (array.Length > 0)
+			if (parts.Length > 0)
 			{
-				black.r = float.Parse(array[0].Trim());
+				color.r = float.Parse(parts[0].Trim());
 			}
-			if (array.Length > 1)
+			if (parts.Length > 1)
 			{
-				black.g = float.Parse(array[1].Trim());
+				color.g = float.Parse(parts[1].Trim());
 			}
-			if (array.Length > 2)
+			if (parts.Length > 2)
 			{
-				black.b = float.Parse(array[2].Trim());
+				color.b = float.Parse(parts[2].Trim());
 			}
-			if (array.Length > 3)
+			if (parts.Length > 3)
 			{
-				black.a = float.Parse(array[3].Trim());
+				color.a = float.Parse(parts[3].Trim());
 			}
 		}
 		else
 		{
 			// Hex form skips the first character, so "#FF8000" gives r=1, g about 0.5, b=0.
-			black.r = (float)Convert.ToByte(rString.Substring(1, 2), 16) / 255f;
-			black.g = (float)Convert.ToByte(rString.Substring(3, 2), 16) / 255f;
-			black.b = (float)Convert.ToByte(rString.Substring(5, 2), 16) / 255f;
-			black.a = 1f;
+			color.r = Convert.ToByte(rString.Substring(1, 2), 16) / 255f;
+			color.g = Convert.ToByte(rString.Substring(3, 2), 16) / 255f;
+			color.b = Convert.ToByte(rString.Substring(5, 2), 16) / 255f;
+			color.a = 1f;
 		}
-		return black;
+		return color;
 	}
 
 	private static Rect StringToRect(string rString)
@@ -144,11 +144,11 @@ public class Config
 			'(',
 			')'
 		});
-		string[] array = rString.Split(new char[]
+		string[] parts = rString.Split(new char[]
 		{
 			','
 		});
-		float x = float.Parse(array[0].Trim(new char[]
+		float x = float.Parse(parts[0].Trim(new char[]
 		{
 			':',
 			'x',
@@ -157,7 +157,7 @@ public class Config
 			'h',
 			' '
 		}));
-		float y = float.Parse(array[1].Trim(new char[]
+		float y = float.Parse(parts[1].Trim(new char[]
 		{
 			':',
 			'x',
@@ -166,7 +166,7 @@ public class Config
 			'h',
 			' '
 		}));
-		float width = float.Parse(array[2].Trim(new char[]
+		float width = float.Parse(parts[2].Trim(new char[]
 		{
 			':',
 			'x',
@@ -175,7 +175,7 @@ public class Config
 			'h',
 			' '
 		}));
-		float height = float.Parse(array[3].Trim(new char[]
+		float height = float.Parse(parts[3].Trim(new char[]
 		{
 			':',
 			'x',
@@ -249,8 +249,8 @@ public class Config
 	public static void SaveConfig()
 	{
 		// Copy, so entries can be removed as they are written without touching the live table.
-		Dictionary<string, Config.ConfigParam> dictionary = new Dictionary<string, Config.ConfigParam>(Config.configValues);
-		string text = string.Empty;
+		Dictionary<string, Config.ConfigParam> remaining = new Dictionary<string, Config.ConfigParam>(Config.configValues);
+		string output = string.Empty;
 		try
 		{
 			if (File.Exists("config.txt"))
@@ -258,29 +258,29 @@ public class Config
 			{
 				while (!streamReader.EndOfStream)
 				{
-					string text2 = streamReader.ReadLine();
-					Config.ConfigParam configParam = new Config.ConfigParam(text2);
+					string line = streamReader.ReadLine();
+					Config.ConfigParam configParam = new Config.ConfigParam(line);
 					// Keys already in the file are rewritten in place, keeping comments and order;
 					// the rest of the file is copied as it is.
-					if (!string.IsNullOrEmpty(configParam.name) && dictionary.ContainsKey(configParam.name))
+					if (!string.IsNullOrEmpty(configParam.name) && remaining.ContainsKey(configParam.name))
 					{
-						text += dictionary[configParam.name].ToString();
-						dictionary.Remove(configParam.name);
+						output += remaining[configParam.name].ToString();
+						remaining.Remove(configParam.name);
 					}
 					else
 					{
-						text += text2;
+						output += line;
 					}
-					text += "\r\n";
+					output += "\r\n";
 				}
 			}
-			foreach (Config.ConfigParam configParam in dictionary.Values)
+			foreach (Config.ConfigParam configParam in remaining.Values)
 			{
-				text += configParam.ToString() + "\r\n";
+				output += configParam.ToString() + "\r\n";
 			}
 			using (StreamWriter streamWriter = File.CreateText("config.txt"))
 			{
-				streamWriter.Write(text);
+				streamWriter.Write(output);
 				streamWriter.Flush();
 			}
 		}
@@ -308,19 +308,19 @@ public class Config
 				return;
 			}
 			// Splits only at the first '=', so values may contain '='.
-			string[] array = line.Split(new char[]
+			string[] parts = line.Split(new char[]
 			{
 				'='
 			}, 2);
 			// Lines whose key starts with '#' are comments and leave name and value null.
-			if (array.Length > 0 && array[0].Trim().Length > 0 && array[0].Trim()[0] == '#')
+			if (parts.Length > 0 && parts[0].Trim().Length > 0 && parts[0].Trim()[0] == '#')
 			{
 				return;
 			}
-			if (array.Length == 2)
+			if (parts.Length == 2)
 			{
-				this.name = array[0].Trim();
-				this.value = array[1].Trim();
+				this.name = parts[0].Trim();
+				this.value = parts[1].Trim();
 			}
 		}
 

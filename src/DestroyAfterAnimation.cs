@@ -6,7 +6,7 @@ using UnityEngine;
 public class DestroyAfterAnimation : MonoBehaviour
 {
 	/// <summary>
-	/// Checks every frame, so the clip must already be playing once this component is active.
+	/// Checks every frame, so the clip must already be playing once this anim is active.
 	/// </summary>
 	private void Update()
 	{
@@ -14,11 +14,11 @@ public class DestroyAfterAnimation : MonoBehaviour
 		{
 			if (this.disable)
 			{
-				Animation component = base.GetComponent<Animation>();
-				if (component)
+				Animation anim = base.GetComponent<Animation>();
+				if (anim)
 				{
 					// Rewinds the clip so the object can be reused and replayed.
-					component[component.clip.name].time = 0f;
+					anim[anim.clip.name].time = 0f;
 				}
 				base.gameObject.SetActive(false);
 			}

@@ -5,11 +5,11 @@ public class DisableTrailOnStop : MonoBehaviour
 {
 	private void Update()
 	{
-		float num = Vector3.Distance(this.lastPos, base.transform.position);
+		float distance = Vector3.Distance(this.lastPos, base.transform.position);
 		this.lastPos = base.transform.position;
 		// Hides the object once its speed drops under threshold units per second; a frame with no
 		// movement does not count.
-		if (num > 0f && Time.deltaTime > 0f && num / Time.deltaTime < this.threshold)
+		if (distance > 0f && Time.deltaTime > 0f && distance / Time.deltaTime < this.threshold)
 		{
 			base.gameObject.SetActive(false);
 		}

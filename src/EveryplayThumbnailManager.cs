@@ -23,14 +23,14 @@ internal class EveryplayThumbnailManager : MonoBehaviour
 			// Keeps the width between 32 and 2048; height follows the screen's short/long side
 			// ratio, e.g. 128 on 16:9 gives 72.
 			this.thumbnailWidth = Mathf.Clamp(this.thumbnailWidth, 32, 2048);
-			this.aspectRatio = (float)Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(Screen.width, Screen.height);
-			this.thumbnailHeight = (int)((float)this.thumbnailWidth * this.aspectRatio);
+			this.aspectRatio = (float)Mathf.Min(Screen.width, Screen.height) / Mathf.Max(Screen.width, Screen.height);
+			this.thumbnailHeight = (int)(this.thumbnailWidth * this.aspectRatio);
 			this.npotSupported = false;
 			this.npotSupported = (SystemInfo.npotSupport > NPOTSupport.None);
-			int num = Mathf.NextPowerOfTwo(this.thumbnailWidth);
-			int num2 = Mathf.NextPowerOfTwo(this.thumbnailHeight);
+			int potWidth = Mathf.NextPowerOfTwo(this.thumbnailWidth);
+			int potHeight = Mathf.NextPowerOfTwo(this.thumbnailHeight);
 			// Without NPOT support the texture is rounded up, e.g. 128x72 becomes 128x128.
-			this.thumbnailTexture = new Texture2D((!this.npotSupported) ? num : this.thumbnailWidth, (!this.npotSupported) ? num2 : this.thumbnailHeight, this.textureFormat, false);
+			this.thumbnailTexture = new Texture2D((!this.npotSupported) ? potWidth : this.thumbnailWidth, (!this.npotSupported) ? potHeight : this.thumbnailHeight, this.textureFormat, false);
 			this.thumbnailTexture.wrapMode = TextureWrapMode.Clamp;
 			Everyplay.SetThumbnailTargetTexture(this.thumbnailTexture);
 			this.SetThumbnailTargetSize();
@@ -40,8 +40,8 @@ internal class EveryplayThumbnailManager : MonoBehaviour
 
 	private void SetThumbnailTargetSize()
 	{
-		int num = Mathf.NextPowerOfTwo(this.thumbnailWidth);
-		int num2 = Mathf.NextPowerOfTwo(this.thumbnailHeight);
+		int potWidth = Mathf.NextPowerOfTwo(this.thumbnailWidth);
+		int potHeight = Mathf.NextPowerOfTwo(this.thumbnailHeight);
 		if (this.npotSupported)
 		{
 			Everyplay.SetThumbnailTargetTextureWidth(this.thumbnailWidth);
@@ -52,12 +52,12 @@ internal class EveryplayThumbnailManager : MonoBehaviour
 		{
 			Everyplay.SetThumbnailTargetTextureWidth(this.thumbnailWidth);
 			Everyplay.SetThumbnailTargetTextureHeight(this.thumbnailHeight);
-			this.thumbnailScale = new Vector2((float)this.thumbnailWidth / (float)num, (float)this.thumbnailHeight / (float)num2);
+			this.thumbnailScale = new Vector2((float)this.thumbnailWidth / potWidth, (float)this.thumbnailHeight / potHeight);
 		}
 		else
 		{
-			Everyplay.SetThumbnailTargetTextureWidth(num);
-			Everyplay.SetThumbnailTargetTextureHeight(num2);
+			Everyplay.SetThumbnailTargetTextureWidth(potWidth);
+			Everyplay.SetThumbnailTargetTextureHeight(potHeight);
 			this.thumbnailScale = new Vector2(1f, 1f);
 		}
 	}
@@ -71,8 +71,7 @@ internal class EveryplayThumbnailManager : MonoBehaviour
 		{
 			if (this.thumbnailTexture)
 			{
-				Texture2D texture2D = this.thumbnailTexture;
-				UnityEngine.Object.Destroy(texture2D);
+				UnityEngine.Object.Destroy(this.thumbnailTexture);
 			}
 			this.thumbnailTexture = null;
 			this.initialized = false;

@@ -34,8 +34,8 @@ public class FaceCamera : MonoBehaviour
 		{
 			// Pulses around the base scale, e.g. scale 1 with pulseAmt 0.2 swings between 0.8 and
 			// 1.2.
-			float num = this.scale + Mathf.Sin(Time.time * this.pulseSpeed) * this.scale * this.pulseAmt;
-			base.transform.localScale = new Vector3(num, num, num);
+			float pulseScale = this.scale + Mathf.Sin(Time.time * this.pulseSpeed) * this.scale * this.pulseAmt;
+			base.transform.localScale = new Vector3(pulseScale, pulseScale, pulseScale);
 		}
 	}
 

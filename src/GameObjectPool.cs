@@ -29,7 +29,7 @@ public class GameObjectPool
 	/// <summary>
 	/// Pooled objects are DontDestroyOnLoad, so they are cleared here when a scene unloads.
 	/// </summary>
-	public static void SceneUnloaded(Scene arg0)
+	public static void SceneUnloaded(Scene scene)
 	{
 		GameObjectPool.ClearAll();
 	}
@@ -40,16 +40,16 @@ public class GameObjectPool
 		{
 			GameObjectPool.gameObjectPool[prefab] = new List<GameObject>();
 		}
-		int num = 0;
+		int existing = 0;
 		// With forceNewObject, count new objects are added whatever the pool size; otherwise the
 		// pool is topped up to count.
 		if (!forceNewObject)
 		{
-			num = GameObjectPool.gameObjectPool[prefab].Count;
+			existing = GameObjectPool.gameObjectPool[prefab].Count;
 		}
-		if (num < count)
+		if (existing < count)
 		{
-			for (int i = num; i < count; i++)
+			for (int i = existing; i < count; i++)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(prefab);
 				UnityEngine.Object.DontDestroyOnLoad(gameObject);

@@ -14,8 +14,7 @@ internal class Logger : MonoBehaviour
 
 	public void LogText(string str)
 	{
-		Text text = this.text;
-		text.text = text.text + "\n" + str;
+		this.text.text += "\n" + str;
 	}
 
 	public static void Log(string str)

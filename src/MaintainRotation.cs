@@ -42,13 +42,13 @@ public class MaintainRotation : MonoBehaviour
 			{
 				// The parent's height above the locked plane drives growth and fading, e.g. a gap
 				// of 5 with factor 0.1 gives 1.5x scale and half alpha.
-				float num = base.transform.parent.position.y - base.transform.position.y;
-				if (num > 0f)
+				float heightAbove = base.transform.parent.position.y - base.transform.position.y;
+				if (heightAbove > 0f)
 				{
-					base.transform.localScale = this.initialScale * (1f + num * this.scaleFactor);
+					base.transform.localScale = this.initialScale * (1f + heightAbove * this.scaleFactor);
 					if (base.GetComponent<Renderer>())
 					{
-						float a = Mathf.Max(0f, this.initialColor.a * (1f - num * this.alphaFactor));
+						float a = Mathf.Max(0f, this.initialColor.a * (1f - heightAbove * this.alphaFactor));
 						base.GetComponent<Renderer>().material.SetColor("_Color", new Color(this.initialColor.r, this.initialColor.g, this.initialColor.b, a));
 					}
 				}
