@@ -68,7 +68,7 @@ public class CharacterSelection : MonoBehaviour
     private List<GameObject> maleFaces = new List<GameObject>();
     private List<GameObject> femaleFaces = new List<GameObject>();
 
-    private List<GameObject> ulockFX = new List<GameObject>();
+    private List<GameObject> unlockFX = new List<GameObject>();
 
     public string[] featureAnimations;
     private float lastFeatureAnimationTime;
@@ -135,12 +135,12 @@ public class CharacterSelection : MonoBehaviour
         if(!initialized && UIManager.PlayerChars != null)
         {
             initialized = true;
-            List<int> hats = new List<int>();
+            List<int> defaultHats = new List<int>();
             for(int i = 0; i < UIManager.PlayerChars.Count; i++)
             {
-                if(!hats.Contains(UIManager.PlayerChars[i].hat))
+                if(!defaultHats.Contains(UIManager.PlayerChars[i].hat))
                 {
-                    hats.Add(UIManager.PlayerChars[i].hat);
+                    defaultHats.Add(UIManager.PlayerChars[i].hat);
                 }
                 if(!charUnlocks.Contains(i) && PlayerPrefs.GetInt("character_" + UIManager.PlayerChars[i].Name, 0) > 0)
                 {
@@ -159,7 +159,7 @@ public class CharacterSelection : MonoBehaviour
                     {
                         hatUnlocks.Add(i);
                     }
-                    else if(!hats.Contains(i))
+                    else if(!defaultHats.Contains(i))
                     {
                         hatUnlocks.Add(i);
                     }
@@ -221,7 +221,6 @@ public class CharacterSelection : MonoBehaviour
             else // character not yet generated
             {
                 Transform t = CharacterSelection.GenerateCharacter(i).transform;
-                Player p = t.GetComponent<Player>();
 
                 if(shadow)
                 {
@@ -273,7 +272,7 @@ public class CharacterSelection : MonoBehaviour
                 Transform h = null;
                 if(UIManager.Accessories[i] != null)
                 {
-                    h = ((GameObject)Instantiate(UIManager.Accessories[i])).transform;
+                    h = Instantiate(UIManager.Accessories[i]).transform;
                     h.transform.SetLayer(5);
                     h.parent = hatListNode;
                     h.localRotation = Quaternion.Euler(0, 180, 0);
@@ -293,7 +292,7 @@ public class CharacterSelection : MonoBehaviour
         UIManager.CharData data = UIManager.PlayerChars[i];
         if(t == null)
         {
-            t = ((GameObject)Instantiate(data.prefab)).transform;
+            t = Instantiate(data.prefab).transform;
         }
         Player p = t.GetComponent<Player>();
         p.EnableAnimation(true);
@@ -360,7 +359,7 @@ public class CharacterSelection : MonoBehaviour
             }
             else if(data.femaleFace != null && p.headNode != null)
             {
-                CharacterSelection.AttachHeadObject(p, (GameObject)Instantiate(data.femaleFace));
+                CharacterSelection.AttachHeadObject(p, Instantiate(data.femaleFace));
             }
         }
         else
@@ -395,7 +394,7 @@ public class CharacterSelection : MonoBehaviour
             }
             else if(data.maleFace != null && p.headNode != null)
             {
-                CharacterSelection.AttachHeadObject(p, (GameObject)Instantiate(data.maleFace));
+                CharacterSelection.AttachHeadObject(p, Instantiate(data.maleFace));
             }
         }
 
@@ -409,13 +408,13 @@ public class CharacterSelection : MonoBehaviour
             {
                 if(charHats[i] >= 0)
                 {
-                    GameObject attachObject = (GameObject)Instantiate(UIManager.Accessories[charHats[i]]);
+                    GameObject attachObject = Instantiate(UIManager.Accessories[charHats[i]]);
                     AttachHeadObject(p, attachObject);
                 }
             }
             else if(UIManager.PlayerChars[i].hat > 0)
             {
-                GameObject attachObject = (GameObject)Instantiate(UIManager.Accessories[UIManager.PlayerChars[i].hat]);
+                GameObject attachObject = Instantiate(UIManager.Accessories[UIManager.PlayerChars[i].hat]);
                 AttachHeadObject(p, attachObject);
             }
         }
@@ -494,7 +493,7 @@ public class CharacterSelection : MonoBehaviour
             {
                 Player p = selectedObject.GetComponent<Player>();
                 RemoveHeadObject(p, hats[charHats[charID]].gameObject);
-                AttachHeadObject(p, (GameObject)Instantiate(hats[charHats[charID]].gameObject));
+                AttachHeadObject(p, Instantiate(hats[charHats[charID]].gameObject));
             }
         }
         if(saveChar || !showingCharList)
@@ -757,11 +756,11 @@ public class CharacterSelection : MonoBehaviour
     
     void ClearUnlockFX()
     {
-        foreach(GameObject g in ulockFX)
+        foreach(GameObject g in unlockFX)
         {
             Destroy(g);
         }
-        ulockFX.Clear();
+        unlockFX.Clear();
     }
     
     public static void ShowUnlockFX(int id)
@@ -769,7 +768,7 @@ public class CharacterSelection : MonoBehaviour
         // Requires a live screen. It uses main and its generated characters list directly.
         UnlockCharEffects(id, main.characters[id]);
         main.TriggerActiveCharEffects(main.characters[id]);
-        main.ulockFX.Add((GameObject)Instantiate(main.unlockPFX, main.characters[id]));
+        main.unlockFX.Add(Instantiate(main.unlockPFX, main.characters[id]));
         int hat = UIManager.PlayerChars[id].hat;
         if(hat > 0)
         {
@@ -858,13 +857,13 @@ public class CharacterSelection : MonoBehaviour
             // label list are counted but not displayed.
             if(categoryText.Count > i)
             {
-                int rem = 0;
+                int unlockedCount = 0;
                 if(categoryUnlocked.ContainsKey(i))
                 {
-                    rem += categoryUnlocked[i];
+                    unlockedCount += categoryUnlocked[i];
                 }
                 // For example, "3/5" means 3 of the 5 characters in this category are unlocked.
-                categoryText[i].text = rem + "/" + categoryTotal[i];
+                categoryText[i].text = unlockedCount + "/" + categoryTotal[i];
             }
         }
     }
@@ -956,7 +955,6 @@ public class CharacterSelection : MonoBehaviour
                         rareCharBG.gameObject.SetActive(false);
                     }
                     
-                    int cc = PlayerPrefs.GetInt("character_" + UIManager.PlayerChars[i].Name, 0);
                     string charName = UIManager.PlayerChars[i].prefab.name;
                     if(playerGender == Gender.Female && !string.IsNullOrEmpty(UIManager.PlayerChars[i].femaleName))
                     {
