@@ -503,10 +503,10 @@ public class UIManager : MonoBehaviour
 
 		// High scores are stored in whole metres; with none recorded, the high-score panel is
 		// hidden.
-		int score = PlayerPrefs.GetInt("highScore",0);
-		if (score > 0)
+		int highScore = PlayerPrefs.GetInt("highScore",0);
+		if (highScore > 0)
 		{
-			highScoreMainMenu.text = score.ToString() + "<size=24>m</size>";
+			highScoreMainMenu.text = highScore.ToString() + "<size=24>m</size>";
 		}
 		else
 		{
@@ -540,9 +540,8 @@ public class UIManager : MonoBehaviour
 	public static Vector3 WorldToCanvasPos(Vector3 wPos)
 	{
 		RectTransform rt = canvas.GetComponent<RectTransform>();
-		Vector2 f0 = Camera.main.WorldToViewportPoint(wPos);
-		Vector2 f1 = new Vector2(f0.x * rt.sizeDelta.x - rt.sizeDelta.x * 0.5f, f0.y * rt.sizeDelta.y - rt.sizeDelta.y * 0.5f);
-		return f1;
+		Vector2 viewportPos = Camera.main.WorldToViewportPoint(wPos);
+		return new Vector2(viewportPos.x * rt.sizeDelta.x - rt.sizeDelta.x * 0.5f, viewportPos.y * rt.sizeDelta.y - rt.sizeDelta.y * 0.5f);
 	}
 
 	/// <summary>
@@ -1305,7 +1304,7 @@ public class UIManager : MonoBehaviour
 	{
 		Logger.Log("SendPurchaseStats: " + charName);
 
-		AnalyticsResult result = Analytics.CustomEvent("PurchasedCharacter", new Dictionary<string, object>
+		Analytics.CustomEvent("PurchasedCharacter", new Dictionary<string, object>
 			{
 				{"charName",charName},
 				{"sessionTime",(int)Time.time},
@@ -1319,8 +1318,7 @@ public class UIManager : MonoBehaviour
 	{
 		Logger.Log("SendContinueStats");
 		int score = (int)(Player.mainPlayer.transform.position.x - main.referenceDistance);
-		int roundNumber = lastRoundNumber;
-		AnalyticsResult result = Analytics.CustomEvent("Continue", new Dictionary<string, object>
+		Analytics.CustomEvent("Continue", new Dictionary<string, object>
 		{
 				{"type",type},
 				{"time",SessionTime},
@@ -1459,7 +1457,6 @@ public class UIManager : MonoBehaviour
 	{
 		int score = (int)(Player.mainPlayer.transform.position.x - main.referenceDistance);
 		lastScore = score;
-		int roundNumber = lastRoundNumber;
 
 	
 		// A run past 35 m marks the tutorial as done for later launches.
