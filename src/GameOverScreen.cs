@@ -130,8 +130,8 @@ public class GameOverScreen : MonoBehaviour
 		try {
 			// If the key is missing or unparsable, the exception is swallowed and the time stays
 			// MinValue, so the gift counts as available.
-			long lastGiftTime = Convert.ToInt64(PlayerPrefs.GetString("nextGiftTime"));
-			nextGiftTime = DateTime.FromBinary(lastGiftTime);
+			long giftTimeBinary = Convert.ToInt64(PlayerPrefs.GetString("nextGiftTime"));
+			nextGiftTime = DateTime.FromBinary(giftTimeBinary);
 		}
 		catch {}
 		
@@ -243,15 +243,15 @@ public class GameOverScreen : MonoBehaviour
 				
 				// gift timer
 				try {
-					long lastGiftTime = Convert.ToInt64(PlayerPrefs.GetString("nextGiftTime"));
-					nextGiftTime = DateTime.FromBinary(lastGiftTime);
+					long giftTimeBinary = Convert.ToInt64(PlayerPrefs.GetString("nextGiftTime"));
+					nextGiftTime = DateTime.FromBinary(giftTimeBinary);
 				}
 				catch {}
 				
 				// quest timer
 				try {
-					long lastQuestTime = Convert.ToInt64(PlayerPrefs.GetString("nextQuestTime"));
-					nextQuestTime = DateTime.FromBinary(lastQuestTime);
+					long questTimeBinary = Convert.ToInt64(PlayerPrefs.GetString("nextQuestTime"));
+					nextQuestTime = DateTime.FromBinary(questTimeBinary);
 				}
 				catch {}
 				

@@ -86,10 +86,10 @@ public class InputHandler : MonoBehaviour {
 				Vector2 prevPosA = Input.touches[0].position - Input.touches[0].deltaPosition;
 				Vector2 prevPosB = Input.touches[1].position - Input.touches[1].deltaPosition;
 				
-				float d1 = (prevPosA - prevPosB).magnitude;
-				float d2 = (Input.touches[0].position - Input.touches[1].position).magnitude;
+				float prevSpread = (prevPosA - prevPosB).magnitude;
+				float spread = (Input.touches[0].position - Input.touches[1].position).magnitude;
 				
-				float mag = d1 - d2;
+				float mag = prevSpread - spread;
 				
 				// Fingers moving apart make mag negative and scroll positive; 100 pixels of spread
 				// gives a scroll of 5.

@@ -89,23 +89,23 @@ public class LevelGenerator : MonoBehaviour {
 		GameObject segObj = null;
 		if(tutorialSegment2 != null && UIManager.TutorialEnabled == true) {
 			if(generateBlank == true) {
-				segObj = Instantiate(blankSegment) as GameObject;
+				segObj = Instantiate(blankSegment);
 				generateBlank = false;
 			} else if(tutorialSegment1 != null) {
-				segObj = Instantiate(tutorialSegment1.gameObject) as GameObject;
+				segObj = Instantiate(tutorialSegment1.gameObject);
 				tutorialSegment1 = null;
 			} else if(Tutorial.TutorialState == 0) {
-				segObj = Instantiate(tutorialSegments[Random.Range(0, tutorialSegments.Count)].gameObject) as GameObject;
+				segObj = Instantiate(tutorialSegments[Random.Range(0, tutorialSegments.Count)].gameObject);
 			} else {
-				segObj = Instantiate(tutorialSegment2.gameObject) as GameObject;
+				segObj = Instantiate(tutorialSegment2.gameObject);
 				tutorialSegment2 = null;
 			}
 		} else if(rewardSegments.Count > 0 && nextSegX > lastRewardDist+rewardInterval) {
 			print("Reward:"+lastRewardDist+"   "+nextSegX);
 			lastRewardDist += rewardInterval;
-			segObj = Instantiate(rewardSegments[Random.Range(0, rewardSegments.Count)].gameObject) as GameObject;
+			segObj = Instantiate(rewardSegments[Random.Range(0, rewardSegments.Count)].gameObject);
 		}else {
-			segObj = Instantiate(tiers[currentTier].segments[seg].gameObject) as GameObject;
+			segObj = Instantiate(tiers[currentTier].segments[seg].gameObject);
 			tiers[currentTier].count--;
 			// The last tier never advances, so it repeats for the rest of the run. Resetting
 			// lastID lets the new tier's first pick be any index.

@@ -217,8 +217,8 @@ public class Quest : MonoBehaviour {
 				PlayerPrefs.SetInt("CurrentQuest", main.currentQuest);
 
 				// Starts the one-hour cooldown that Start checks on the next load.
-				DateTime T = DateTime.Now + TimeSpan.FromHours(1);
-				PlayerPrefs.SetString("nextQuestTime", T.ToBinary().ToString());
+				DateTime nextQuestTime = DateTime.Now + TimeSpan.FromHours(1);
+				PlayerPrefs.SetString("nextQuestTime", nextQuestTime.ToBinary().ToString());
 				Notifications.QuestNotification();
 			}
 		}

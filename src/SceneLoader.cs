@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class SceneLoader : MonoBehaviour {
 
-	AsyncOperation loadOpperation = null;
+	AsyncOperation loadOperation = null;
 	public static bool DoneLoading = true;
 	Animator animator;
 	Camera cam;
@@ -32,23 +32,23 @@ public class SceneLoader : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (loadOpperation == null) {
+		if (loadOperation == null) {
 			loadStart = System.DateTime.Now;
-			loadOpperation = SceneManager.LoadSceneAsync("Main", LoadSceneMode.Additive);
+			loadOperation = SceneManager.LoadSceneAsync("Main", LoadSceneMode.Additive);
 			// Holding activation back keeps progress at 0.9 until the animation is ready.
-			loadOpperation.allowSceneActivation = false;
+			loadOperation.allowSceneActivation = false;
 		}
 		else {
-			if (loadOpperation.progress >= 0.9f && animationState > 0) {
+			if (loadOperation.progress >= 0.9f && animationState > 0) {
 				animator.speed = 0;
 				animator.updateMode = AnimatorUpdateMode.UnscaledTime;
 				// Time is frozen during activation; UnscaledTime keeps the animator in step with
 				// that.
 				Time.timeScale = 0;
-				loadOpperation.allowSceneActivation = true;
+				loadOperation.allowSceneActivation = true;
 			}
 
-			if (loadOpperation.isDone) {
+			if (loadOperation.isDone) {
 				Time.timeScale = 1;
 				animator.speed = 1;
 				if (animationState > 1) {

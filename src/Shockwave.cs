@@ -165,8 +165,8 @@ class Shockwave : MonoBehaviour {
 				// s after the last charge.
 				float amt = (Time.time - lastChargeTime) / chargeFrequency;
 				if( amt > 0.9f ){
-					float p = Mathf.Cos(( amt - 0.9f ) * 200.0f);
-					glow.material.color = new Color(1,0,0,amt * p);
+					float flicker = Mathf.Cos(( amt - 0.9f ) * 200.0f);
+					glow.material.color = new Color(1,0,0,amt * flicker);
 				}else{
 					glow.material.color = new Color(1,0,0,amt);
 				}

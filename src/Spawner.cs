@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour {
 	public float activationChance = 1.0f;
 	static Spawner lastEnergyDrinkSpawn;
 	public GameObject initialTutorialSpawn;
-	GameObject currentAttachemnt;
+	GameObject currentAttachment;
 	public bool fillOnStart;
 	public bool energyDrink;
 	public bool usePool;
@@ -128,7 +128,7 @@ public class Spawner : MonoBehaviour {
 		GameObject g = null;
 		GameObject attachment = null;
 		if(UIManager.RoundNumber > 1) {
-			if(attachments.Count > 0 && currentAttachemnt == null && attachmentChance > Random.Range(0.0f, 1.0f)) {
+			if(attachments.Count > 0 && currentAttachment == null && attachmentChance > Random.Range(0.0f, 1.0f)) {
 				attachment = GameObject.Instantiate(attachments[Random.Range(0, attachments.Count)]);
 			}
 		}
@@ -138,11 +138,11 @@ public class Spawner : MonoBehaviour {
 				g = GameObject.Instantiate( initialTutorialSpawn );
 			}else if(usePool) {		
 				g = GameObjectPool.Instantiate(prefabs[ lastSpawnID ].gameObject);
-				Player pp = g.GetComponent<Player>();
-				if(pp) {
-					pp.destroyOnBounce = false;
-					pp.destroyOnDeath = false;
-					pp.ReEnable();
+				Player player = g.GetComponent<Player>();
+				if(player) {
+					player.destroyOnBounce = false;
+					player.destroyOnDeath = false;
+					player.ReEnable();
 				}
 			}else{
 				g = GameObject.Instantiate( prefabs[ lastSpawnID ].gameObject );
@@ -186,7 +186,7 @@ public class Spawner : MonoBehaviour {
 		if(attachment) {
 			attachment.transform.position = g.transform.position;
 			attachment.SendMessage("Attach", p, SendMessageOptions.DontRequireReceiver);
-			currentAttachemnt = attachment;
+			currentAttachment = attachment;
 		}
 
 		// These branches assume the spawned object has a Player component.
@@ -280,9 +280,9 @@ public class Spawner : MonoBehaviour {
 			// until used up.
 			additionalPrefabs[0].unlockTime -= Time.deltaTime;
 			if(unlockSkipTime > 0) {
-				float tmp = additionalPrefabs[0].unlockTime;
+				float unlockTimeLeft = additionalPrefabs[0].unlockTime;
 				additionalPrefabs[0].unlockTime -= unlockSkipTime;
-				unlockSkipTime -= tmp;
+				unlockSkipTime -= unlockTimeLeft;
 			}
 			if(additionalPrefabs[0].unlockTime <= 0) {
 				// A negative group value keeps the current setting.
