@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		Vector3 pos = BouncyCastle.main.transform.position + main.bossOffset;
-		GameObject b = (GameObject)Instantiate(main.bossPrefab, pos, Quaternion.identity);
+		GameObject b = Instantiate(main.bossPrefab, pos, Quaternion.identity);
 		Player.boss = b.GetComponent<Player>();
 	}
 

@@ -256,8 +256,8 @@ public class Player : MonoBehaviour
 			{
 				continue;
 			}
-			Transform tt = t.targetTransform != null ? t.targetTransform : t.transform;
-			if (Vector3.Distance(tt.position, transform.position) < t.radius)
+			Transform spot = t.targetTransform != null ? t.targetTransform : t.transform;
+			if (Vector3.Distance(spot.position, transform.position) < t.radius)
 			{
 				t.Trigger();
 			}
@@ -385,7 +385,7 @@ public class Player : MonoBehaviour
 			{
 				continue;
 			}
-			Transform copy = ((GameObject)Instantiate(h.gameObject)).transform;
+			Transform copy = Instantiate(h.gameObject).transform;
 			copy.position = headNode.position;
 			copy.rotation = headNode.rotation;
 			copy.parent = headNode;

@@ -15,7 +15,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal List<Component> components = new List<Component>();
-		[NonSerialized] internal bool activeSelf0 = true;
+		[NonSerialized] internal bool isActiveSelf = true;
 		[NonSerialized] internal bool dontDestroyOnLoad;
 		[NonSerialized] internal bool prefab;
 		[NonSerialized] Transform ownTransform;
@@ -60,7 +60,7 @@ namespace UnityEngine
 
 		public bool activeSelf
 		{
-			get { return activeSelf0; }
+			get { return isActiveSelf; }
 		}
 
 		public bool activeInHierarchy
@@ -69,7 +69,7 @@ namespace UnityEngine
 			{
 				for (Transform t = ownTransform; t != null; t = t.parentTransform)
 				{
-					if (!t.gameObject.activeSelf0)
+					if (!t.gameObject.isActiveSelf)
 					{
 						return false;
 					}
@@ -86,12 +86,12 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (value == activeSelf0)
+			if (value == isActiveSelf)
 			{
 				return;
 			}
 			bool wasLive = IsLive;
-			activeSelf0 = value;
+			isActiveSelf = value;
 			if (wasLive && !value)
 			{
 				Engine.Deactivate(this);

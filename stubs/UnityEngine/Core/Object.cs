@@ -212,7 +212,7 @@ namespace UnityEngine
 		static GameObject CreateShell(GameObject source, Dictionary<Object, Object> map)
 		{
 			GameObject copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
-			copy.activeSelf0 = source.activeSelf;
+			copy.isActiveSelf = source.activeSelf;
 			copy.layer = source.layer;
 			copy.tag = source.tag;
 			map[source] = copy;
