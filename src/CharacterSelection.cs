@@ -918,7 +918,7 @@ public class CharacterSelection : MonoBehaviour
                 else
                 {
                     state.highlightedSprite = categoryButtonImages[i];
-                    categoryButtons[i].GetComponent<Image>().sprite = categoryButtonImages[i];;
+                    categoryButtons[i].GetComponent<Image>().sprite = categoryButtonImages[i];
                 }
                 categoryButtons[i].spriteState = state;
             }
